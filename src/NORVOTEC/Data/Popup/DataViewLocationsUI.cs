@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI.Extensions;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using DG.Tweening;
+using TMPro;
+
+using NORVOTEC.UIActors.Panels;
+
+namespace NORVOTEC.Data.Popup
+{
+    /// <summary>
+    /// References for the locations panel; Setup and Dispose only log.
+    /// </summary>
+    [System.Serializable]
+    public class DataViewLocationsUI : IData
+    {
+        public Transform prefab_panels;
+        public Transform content;
+
+        public void Setup(NORVOTEC.Actor actor)
+        {
+            Debug.Log("DataViewLocationsUI :Setup");
+        }
+
+        public void Dispose()
+        {
+            Debug.Log("DataViewLocationsUI :Dispose");
+        }
+    }
+}

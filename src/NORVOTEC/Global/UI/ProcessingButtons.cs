@@ -1,0 +1,34 @@
+using UnityEngine;
+using NORVOTEC.Global;
+using NORVOTEC.Global.UI;
+using NORVOTEC.Solitaire.Data;
+using NORVOTEC.Solitaire;
+using NORVOTEC.Signals;
+
+namespace NORVOTEC.Global.UI
+{
+	public class ProcessingButtons : ProcessingBase
+		, IReceive<SignalTapButton>
+	{
+		bool _isInit = false;
+
+	  	public ProcessingButtons()
+	  	{
+	  		Debug.Log ("ProcessingLobby :ProcessingLobby");
+	  	}
+
+        public void HandleSignal(SignalTapButton arg)
+		{
+			// Only TapStart taps are handled: a sound plays, the screen switches to arg.To, and
+			// the tap and the screen visit are logged for analytics.
+			if (arg.tag == (int)Tag.TapStart) 
+			{
+				Debug.Log ("ProcessingButtons : HandleSignal : Tag.TapStart  name: " + arg.Name);
+				ProcessingSignals.Send(new SignalSoundFX(Tag.Sound, name: Sound.API.ButtonTap));
+				ProcessingSignals.Send(new SignalUIChange(Tag.UIIntro, name: arg.To));
+				ProcessingSignals.Send(new SignalAnaliticsData(Tag.UIIntro, name: "TapButton"));
+				ProcessingSignals.Send(new SignalAnaliticsData(Tag.UIIntro, name: "ScreenVisit",from: arg.From, to: arg.To));
+			}
+		}
+	}
+}

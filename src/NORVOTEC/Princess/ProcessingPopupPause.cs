@@ -1,0 +1,194 @@
+using NORVOTEC.Data;
+using NORVOTEC.MainUI;
+using NORVOTEC.Signals;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace NORVOTEC.Princess
+{
+    /// <summary>
+    /// The pause menu. Opening it sets the session state to PAUSE and closing it sets NONE, which
+    /// happens on resume and on quit hand.
+    /// </summary>
+    public class ProcessingPopupPause : ProcessingBase, ILocalization, IReceive<SignalUIChange>
+    {
+        private Transform _uiPopupsLayer;
+
+        private Button _btnResume;
+
+        private Button _btnOptions;
+
+        private Button _btnHowToPlay;
+
+        private Button _btnQuitHand;
+
+        private TextMeshProUGUI _labelTitle;
+
+        private TextMeshProUGUI _labelResume;
+
+        private TextMeshProUGUI _labelOptions;
+
+        private TextMeshProUGUI _labelHowToPlay;
+
+        private TextMeshProUGUI _labelQuitHand;
+
+        public ProcessingPopupPause()
+        {
+            Debug.Log("ProcessingPopupPause Constructor");
+            SetupUI();
+        }
+
+        private void SetupUI()
+        {
+            Debug.Log("ProcessingPopupResult :SetupUI");
+            SystemLanguage[] langs = ProcessingLocalization.Default.Langs;
+            string text = "[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/Popup/PanelBG/";
+            _uiPopupsLayer = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/");
+            _labelTitle = ProcessingScene.Default.Get(text + "Title/label").GetComponent<TextMeshProUGUI>();
+            _btnResume = ProcessingScene.Default.Get(text + "Buttons/ButtonResume").GetComponent<Button>();
+            _labelResume = ProcessingScene.Default.Get(text + "Buttons/ButtonResume/label").GetComponent<TextMeshProUGUI>();
+            _btnResume.onClick.AddListener(OnResume);
+            _btnOptions = ProcessingScene.Default.Get(text + "Buttons/ButtonOptions").GetComponent<Button>();
+            _labelOptions = ProcessingScene.Default.Get(text + "Buttons/ButtonOptions/label").GetComponent<TextMeshProUGUI>();
+            _btnOptions.onClick.AddListener(OnOptions);
+            _btnHowToPlay = ProcessingScene.Default.Get(text + "Buttons/ButtonHowToPlay").GetComponent<Button>();
+            _labelHowToPlay = ProcessingScene.Default.Get(text + "Buttons/ButtonHowToPlay/label").GetComponent<TextMeshProUGUI>();
+            _btnHowToPlay.onClick.AddListener(OnHowToPlay);
+            _btnQuitHand = ProcessingScene.Default.Get(text + "Buttons/ButtonQuitHand").GetComponent<Button>();
+            _labelQuitHand = ProcessingScene.Default.Get(text + "Buttons/ButtonQuitHand/label").GetComponent<TextMeshProUGUI>();
+            _btnQuitHand.onClick.AddListener(OnQuitHand);
+        }
+
+        private void OnResume()
+        {
+            Debug.Log("ProcessingPopupPause :OnResume");
+            ProcessingSignals.Send(new SignalSoundFX
+            {
+                tag = 500,
+                Name = "ButtonTap"
+            });
+            // The game field is turned back on before the popup closes. Closing the popup then
+            // sets the state to NONE.
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 211,
+                Name = "GameFieldON"
+            });
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 210,
+                Name = "PopupPauseOFF"
+            });
+        }
+
+        private void OnOptions()
+        {
+            Debug.Log("ProcessingPopupPause :OnOptions");
+            ProcessingSignals.Send(new SignalSoundFX
+            {
+                tag = 500,
+                Name = "ButtonTap"
+            });
+            // The settings screen is created lazily the first time it is needed. The Contains
+            // check stops a second instance from being added.
+            if (!Toolbox.Contains<ProcessingSettings>())
+            {
+                Toolbox.Add<ProcessingSettings>();
+            }
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 210,
+                Name = "OptionsON"
+            });
+        }
+
+        private void OnHowToPlay()
+        {
+            Debug.Log("ProcessingPopupPause :OnHowToPlay");
+            ProcessingSignals.Send(new SignalSoundFX
+            {
+                tag = 500,
+                Name = "ButtonTap"
+            });
+            // The how-to-play screen is created lazily in the same way, and only once.
+            if (!Toolbox.Contains<ProcessingHowToPlay>())
+            {
+                Toolbox.Add<ProcessingHowToPlay>();
+            }
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 210,
+                Name = "PopupHowToPlayON"
+            });
+        }
+
+        /// <summary>
+        /// Order: close the pause popup (state NONE), hide the game field, send the level-manager
+        /// signal with tag 214, then show the lobby.
+        /// </summary>
+        private void OnQuitHand()
+        {
+            Debug.Log("ProcessingPopupPause :OnQuitHand");
+            ProcessingSignals.Send(new SignalSoundFX
+            {
+                tag = 500,
+                Name = "ButtonTap"
+            });
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 210,
+                Name = "PopupPauseOFF"
+            });
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 214,
+                Name = "GameFieldOFF"
+            });
+            ProcessingSignals.Send(new SignalLevelManager
+            {
+                tag = 214
+            });
+            ProcessingSignals.Send(new SignalUIChange
+            {
+                tag = 210,
+                Name = "LobbyInterfaceON"
+            });
+        }
+
+        public void HandleSignal(SignalUIChange arg)
+        {
+            int tag = arg.tag;
+            if (tag != 210)
+            {
+                return;
+            }
+            if (arg.Name == "PopupPauseON")
+            {
+                // The labels are refreshed before showing, so the current language is used.
+                UpdateView();
+                _uiPopupsLayer.gameObject.SetActive(true);
+                Toolbox.Get<DataGameSession>().State = StateGlobal.PAUSE;
+            }
+            else if (arg.Name == "PopupPauseOFF")
+            {
+                _uiPopupsLayer.gameObject.SetActive(false);
+                Toolbox.Get<DataGameSession>().State = StateGlobal.NONE;
+            }
+        }
+
+        public void UpdateView()
+        {
+            _labelTitle.text = ProcessingLocalization.Default.GetLocalStringByName("title_pause");
+            _labelResume.text = ProcessingLocalization.Default.GetLocalStringByName("resume");
+            _labelOptions.text = ProcessingLocalization.Default.GetLocalStringByName("title_options");
+            _labelHowToPlay.text = ProcessingLocalization.Default.GetLocalStringByName("how_to_play");
+            _labelQuitHand.text = ProcessingLocalization.Default.GetLocalStringByName("quit_hand");
+        }
+
+        public void UpdateLocalization()
+        {
+            UpdateView();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+namespace NORVOTEC.Starters
+{
+	using Data;
+	using DG.Tweening;
+	using MainUI;
+	using Princess;
+	using global::Processings.UI;
+	using global::Processings.UI.Popup;
+	using UnityEngine;
+
+	/// <summary>
+	/// Lobby starter: registers location data and the lobby processings, then hands them control.
+	/// </summary>
+	public class StarterLobby : Starter
+	{
+		public DataGame dataGameLocations;
+
+		protected override void Setup()
+		{
+			Toolbox.Get<ProcessingSceneLoad>().sceneClosing = CloseScene;
+
+			Toolbox.Add(dataGameLocations);
+			
+			Toolbox.Add<Processings.ProcessingResize>();
+			Toolbox.Add<ProcessingPaused>();
+			Toolbox.Add<ProcessingStoreData>();
+			Toolbox.Add<ProcessingSettings>();
+			Toolbox.Add<ProcessingTooltips>();
+			Toolbox.Add<ProcessingPopupAsk>();
+			Toolbox.Add<ProcessingChangePlayer>();
+			Toolbox.Add<ProcessingPopupNewProfile>();
+			Toolbox.Add<ProcessingLobby>();
+		}
+
+		private void CloseScene()
+		{
+			ProcessingTimer.Default.Dispose();
+			DOTween.KillAll();
+		}
+		
+		/// <summary>
+		/// Unity calls this on layout size change; it becomes a UI signal for listeners.
+		/// </summary>
+		private void OnRectTransformDimensionsChange()
+		{
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = 210, Name = "RectTransformDimensionsChange"});
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace UnityEngine.UI.Extensions
+{
+	/// <summary>
+	/// Paging control for scroll snaps.
+	/// </summary>
+	internal interface IScrollSnap
+	{
+		void ChangePage(int page);
+		void SetLerp(bool value);
+		int CurrentPage();
+		void StartScreenChange();
+	}
+}
