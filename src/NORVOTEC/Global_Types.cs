@@ -311,5 +311,25 @@ namespace NORVOTEC
         public const int SoundPlayAMB = 504;
         [TagField(categoryName = "Sounds")]
         public const int SoundStopAMB = 505;
+
+        /// <summary>
+        /// Names of the game's own signals; each takes the number that the other scripts send or
+        /// handle for the same purpose.
+        /// </summary>
+        public const int UIIntro = 210;
+        public const int BlurPauseOFF = 210;
+        public const int Sound = 500;
+        public const int SoundFX = 500;
+        public const int Level = 211;
+        public const int InitingResource = 209;
+        public const int InitingProcess = 207;
+        public const int InitingChapters = 210;
+        public const int UIServices = 222;
+        public const int Bonus = 218;
+        public const int StateUpdate = 213;
+        public const int DestroyCard = 205;
+        public const int Pickable = 224;
+        public const int UpdateStatisticsData = 406;
+        public const int UpdateFacebookScore = 407;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using NORVOTEC.Data;
-using NORVOTEC.LevelEditor.Data;
 using NORVOTEC.Global.UI;
 using NORVOTEC.Global.States;
 

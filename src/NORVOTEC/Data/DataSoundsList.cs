@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using NORVOTEC.Global.Sound;
 
 namespace NORVOTEC.Data
 {

@@ -1,4 +1,3 @@
-using NORVOTEC.Interfaces;
 using NORVOTEC.Signals;
 using UnityEngine;
 

@@ -1,11 +1,9 @@
 using DG.Tweening;
-using Kit.Pro.Data.Characters;
 using NORVOTEC.Data;
 using NORVOTEC.MainUI;
 using NORVOTEC.Princess;
 using NORVOTEC.Processings;
 using NORVOTEC.Signals;
-using NORVOTEC.Solitaire.Control;
 using NORVOTEC.Solitaire.Data;
 using Processings.UI.Popup;
 using System;

@@ -1,5 +1,4 @@
 using NORVOTEC.Data;
-using NORVOTEC.Interfaces;
 using NORVOTEC.Processings;
 using NORVOTEC.Signals;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using NORVOTEC.Data;
 using NORVOTEC.Data.Solitaire;
-using NORVOTEC.Interfaces;
 using NORVOTEC.Signals;
 using Processings.UI;
 using Processings.UI.Popup;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using NORVOTEC.Signals;
-using NORVOTEC.NORVOTEC.UIActors.Slider;
+using NORVOTEC.UIActors.Slider;
 
 namespace NORVOTEC.Princess
 {

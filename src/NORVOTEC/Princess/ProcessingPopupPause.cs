@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NORVOTEC.Data;
 using NORVOTEC.MainUI;
 using NORVOTEC.Signals;
@@ -42,7 +43,7 @@ namespace NORVOTEC.Princess
         private void SetupUI()
         {
             Debug.Log("ProcessingPopupResult :SetupUI");
-            SystemLanguage[] langs = ProcessingLocalization.Default.Langs;
+            List<string> langs = ProcessingLocalization.Default.Langs;
             string text = "[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/Popup/PanelBG/";
             _uiPopupsLayer = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/");
             _labelTitle = ProcessingScene.Default.Get(text + "Title/label").GetComponent<TextMeshProUGUI>();

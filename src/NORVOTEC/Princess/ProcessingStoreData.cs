@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
-using Models;
 using NORVOTEC.Signals;
 using System;
 using TMPro;

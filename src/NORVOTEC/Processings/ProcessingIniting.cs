@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NORVOTEC.Core.Utils;
 using NORVOTEC.Signals;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using NORVOTEC.Data;
 using NORVOTEC.Signals;
+using NORVOTEC.Solitaire.Data;
 using System;
 using UnityEngine;
 using UnityEngine.Audio;

@@ -7,6 +7,21 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalSoundFX
     {
+        public struct Tag
+        {
+            public const int PlaySFX = 500, PlaySFXStop = 501, PlayMusic = 502, PlayMusicStop = 503, PlayAmbient = 504, PlayAmbientStop = 505;
+            private int _value;
+            public static implicit operator int(Tag tag) => tag._value;
+            public static explicit operator Tag(int value) => new Tag { _value = value };
+        }
+
+        public SignalSoundFX(int tag, string name = null, int value = 0)
+        {
+            this.tag = tag;
+            Name = name;
+            Value = value;
+        }
+
         public Int32 tag;
         public String Name;
         public Int32 Value;
@@ -27,6 +42,15 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalAnaliticsData
     {
+        public SignalAnaliticsData(int tag, string name = null, int value = 0, string from = null, string to = null)
+        {
+            this.tag = tag;
+            Name = name;
+            Value = value;
+            From = from;
+            To = to;
+        }
+
         public int tag;
         public string Name;
         public int Value;
@@ -60,6 +84,14 @@ namespace NORVOTEC.Signals
 
     public struct SignalGlobalInit
     {
+        public struct Tag
+        {
+            public const int SoundReady = 211;
+            private int _value;
+            public static implicit operator int(Tag tag) => tag._value;
+            public static explicit operator Tag(int value) => new Tag { _value = value };
+        }
+
         public int tag;
     }
 
@@ -68,6 +100,18 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalInitingChange
     {
+        public static class Tag
+        {
+            public const int InitAdvance = 204, InitSequenceStart = 207, InitComplete = 230, InitSequenceComplete = 231;
+        }
+
+        public SignalInitingChange(int tag, string next = null, float progress = 0)
+        {
+            this.tag = tag;
+            Next = next;
+            this.progress = progress;
+        }
+
         public int tag;
         public string Next;
         public float progress;
@@ -78,6 +122,17 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalInitingReady
     {
+        public static class Tag
+        {
+            public const int SoundReady = 210;
+        }
+
+        public SignalInitingReady(int tag, SignalState state = SignalState.OK)
+        {
+            this.tag = tag;
+            this.state = state;
+        }
+
         public int tag;
         public SignalState state;
     }
@@ -94,6 +149,13 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalLevelManager
     {
+        public SignalLevelManager(int tag, int stage = 0, int level = 0)
+        {
+            this.tag = tag;
+            Stage = stage;
+            Level = level;
+        }
+
         public int tag;
         public int Stage;
         public int Level;
@@ -115,6 +177,21 @@ namespace NORVOTEC.Signals
 
     public struct SignalResourceInit
     {
+        public struct Tag
+        {
+            public const int Location = 209;
+            private int _value;
+            public static implicit operator int(Tag tag) => tag._value;
+            public static explicit operator Tag(int value) => new Tag { _value = value };
+        }
+
+        public SignalResourceInit(int tag, string name = null, int value = 0)
+        {
+            this.tag = tag;
+            Name = name;
+            Value = value;
+        }
+
         public int tag;
         public string Name;
         public int Value;
@@ -122,6 +199,13 @@ namespace NORVOTEC.Signals
 
     public struct SignalStoryTale
     {
+        public SignalStoryTale(int tag, string name = null, string value = null)
+        {
+            this.tag = tag;
+            Name = name;
+            Value = value;
+        }
+
         public int tag;
         public string Name;
         public string Value;
@@ -132,6 +216,11 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalTapButton
     {
+        public static class Tag
+        {
+            public const int ButtonPlay = 422;
+        }
+
         public int tag;
         public string Name;
         public int Value;
@@ -142,6 +231,21 @@ namespace NORVOTEC.Signals
 
     public struct SignalUIChange
     {
+        public struct Tag
+        {
+            public const int StateChange = 210, SetPlayer = 401, RectTransformDimensionsChange = 260;
+            private int _value;
+            public static implicit operator int(Tag tag) => tag._value;
+            public static explicit operator Tag(int value) => new Tag { _value = value };
+        }
+
+        public SignalUIChange(int tag, string name = null, int value = 0)
+        {
+            this.tag = tag;
+            Name = name;
+            Value = value;
+        }
+
         public int tag;
         public string Name;
         public int Value;
@@ -149,6 +253,14 @@ namespace NORVOTEC.Signals
 
     public struct SignalUpdateGameSession
     {
+        public struct Tag
+        {
+            public const int UpdateName = 406;
+            private int _value;
+            public static implicit operator int(Tag tag) => tag._value;
+            public static explicit operator Tag(int value) => new Tag { _value = value };
+        }
+
         public int tag;
         public string Name;
         public string Value;

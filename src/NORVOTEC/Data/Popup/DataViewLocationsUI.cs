@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using DG.Tweening;
 using TMPro;
 
-using NORVOTEC.UIActors.Panels;
 
 namespace NORVOTEC.Data.Popup
 {

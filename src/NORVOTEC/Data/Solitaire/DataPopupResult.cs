@@ -5,8 +5,6 @@ using UnityEngine;
 
 using NORVOTEC;
 using NORVOTEC.Global.States;
-using NORVOTEC.Global.Components;
-using NORVOTEC.UIActors.Game;
 using NORVOTEC.UIActors.Popups;
 using TMPro;
 using System.Collections.Generic;

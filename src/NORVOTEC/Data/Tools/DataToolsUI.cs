@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using DG.Tweening;
 using TMPro;
 

@@ -2,7 +2,6 @@ using NORVOTEC.Global;
 using NORVOTEC.Global.States;
 using NORVOTEC.Global.UI;
 using NORVOTEC.LevelEditor.Functionalities;
-using NORVOTEC.Network;
 using NORVOTEC.Signals;
 using NORVOTEC.Solitaire.Data;
 using UnityEngine;

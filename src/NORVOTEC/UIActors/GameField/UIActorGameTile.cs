@@ -1,7 +1,6 @@
 namespace NORVOTEC.UIActors.GameField
 {
 	using Data.GameField;
-	using QuickEngine.Extensions.ActorExtension;
 	using UnityEngine;
 	using Signals;
 
@@ -9,7 +8,7 @@ namespace NORVOTEC.UIActors.GameField
 	/// Tile whose gameCode runs 3 to 7, each code shown by one icon prefab; tapping advances the
 	/// code until 7.
 	/// </summary>
-	public class UIActorGameTile : QuickEngine.Core.Actor
+	public class UIActorGameTile : Actor
 	{
 		public DataGameTile  dataGameTile;
 

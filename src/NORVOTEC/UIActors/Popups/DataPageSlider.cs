@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NORVOTEC.Core.Utils;
-using QuickEngine.Extensions.ActorExtension;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +27,7 @@ namespace NORVOTEC.UIActors.Popups
 
 		public int         currentPage;
 
-		public void Setup(QuickEngine.Core.Actor actor)
+		public void Setup(Actor actor)
 		{
 		}
 

@@ -1,10 +1,9 @@
 namespace NORVOTEC.UIActors.Popups
 {
 	using Data.Popup;
-	using QuickEngine.Extensions.ActorExtension;
 	using UnityEngine;
 
-	public class UIActorPopup : QuickEngine.Core.Actor
+	public class UIActorPopup : Actor
 	{
 		public DataPopup dataPopup;
 

@@ -1,4 +1,3 @@
-using QuickEngine.Extensions.ActorExtension;
 
 namespace NORVOTEC.UIActors.Popups
 {
@@ -8,7 +7,7 @@ namespace NORVOTEC.UIActors.Popups
 	/// Localizes from the keys stored on dataPopup itself, once at setup and again whenever
 	/// UpdateLocalization is called.
 	/// </summary>
-	public class UIActorsPopupLocalize : QuickEngine.Core.Actor, ILocalization
+	public class UIActorsPopupLocalize : Actor, ILocalization
 	{
 		public DataPopup dataPopup;
 		

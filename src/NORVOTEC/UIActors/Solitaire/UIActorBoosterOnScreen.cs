@@ -1,7 +1,5 @@
 using NORVOTEC.Data.Solitaire;
 using NORVOTEC.Solitaire.Data;
-using NORVOTEC.Solitaire.Settings;
-using NORVOTEC.Utilitys;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
-using NORVOTEC.Core.Utils;
 using QuickEngine.Extensions;
-using QuickEngine.Extensions.ActorExtension;
 
 namespace NORVOTEC.UIActors.Solitaire
 {
@@ -9,7 +7,7 @@ namespace NORVOTEC.UIActors.Solitaire
 	using TMPro;
 	using UnityEngine;
 
-    public class UIActorStoryLocalize : QuickEngine.Core.Actor
+    public class UIActorStoryLocalize : Actor
     {
 		public DataStoryStart dataStoryStart;
 

@@ -1,4 +1,3 @@
-using Game.Settings;
 using TMPro;
 using UnityEngine;
 

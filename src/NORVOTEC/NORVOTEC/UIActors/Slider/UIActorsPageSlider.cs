@@ -5,7 +5,7 @@ using NORVOTEC.UIActors.Popups;
 using TMPro;
 using UnityEngine;
 
-namespace NORVOTEC.NORVOTEC.UIActors.Slider
+namespace NORVOTEC.UIActors.Slider
 {
     public class UIActorsPageSlider : Actor
     {

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace NORVOTEC
+{
+    /// <summary>
+    /// A scene object built from data components: Awake calls Setup, and Add hands each data its
+    /// actor. An actor that is ILocalization gets language changes.
+    /// </summary>
+    public class Actor : MonoBehaviour
+    {
+        public Transform selfTransform;
+
+        protected readonly List<IData> datas = new List<IData>();
+
+        private void Awake()
+        {
+            selfTransform = transform;
+            if (this is ILocalization localization) ProcessingLocalization.Default.Add(localization);
+
+            Setup();
+        }
+
+        protected virtual void Setup()
+        {
+        }
+
+        public void Add(IData data, StorageType type)
+        {
+            data.Setup(this);
+            datas.Add(data);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using NORVOTEC;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// A clean world for each test: the engine stand-in reset, the game's data under src/, player
+    /// prefs and saves in a fresh folder of the test's own.
+    /// </summary>
+    public static class World
+    {
+        public const float Frame = 1f / 30f;
+
+        public static string Boot()
+        {
+            Host.ResetWorld();
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "src", "Game.csproj"))) dir = Path.GetDirectoryName(dir);
+            Application.dataPath = Path.Combine(dir, "src");
+
+            string temp = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(temp);
+            Environment.CurrentDirectory = temp;
+            PlayerPrefs.FilePath = Path.Combine(temp, "prefs");
+            return temp;
+        }
+
+        public static T Asset<T>() where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            Toolbox.Add(asset);
+            return asset;
+        }
+
+        public static void Run(float seconds)
+        {
+            for (float t = 0; t < seconds; t += Frame) Host.RunFrame(Frame);
+        }
+    }
+
+    /// <summary>
+    /// Records every signal of one type that the game sends.
+    /// </summary>
+    public class Recorder<T> : ProcessingBase, IReceive<T>
+    {
+        public readonly List<T> Got = new List<T>();
+
+        public void HandleSignal(T arg)
+        {
+            Got.Add(arg);
+        }
+    }
+}
