@@ -140,10 +140,13 @@ public class Deck : MonoBehaviour
         _cardObjects = new GameObject[BoardCards];
         _cardLabels = new TextMeshProUGUI[BoardCards];
         var x = new float[BoardCards];
+        // Bottom row side by side; every other card centred over the two that cover it.
         for (int i = BoardCards - 1; i >= 0; i--)
         {
-            // Bottom row side by side; every other card centred over the two that cover it.
             x[i] = _coveredBy[i] == null ? (i - 18 - 4.5f) * 0.6f : (x[_coveredBy[i][0]] + x[_coveredBy[i][1]]) / 2;
+        }
+        for (int i = 0; i < BoardCards; i++)
+        {
             int row = i < 3 ? 0 : i < 9 ? 1 : i < 18 ? 2 : 3;
 
             int idx = i;

@@ -31,6 +31,17 @@ namespace Tests
             return temp;
         }
 
+        /// <summary>
+        /// The example booted in a fresh folder, as a user starts it.
+        /// </summary>
+        public static Example.Game Start()
+        {
+            Boot();
+            var game = new Example.Game();
+            game.Boot();
+            return game;
+        }
+
         public static T Asset<T>() where T : ScriptableObject
         {
             var asset = ScriptableObject.CreateInstance<T>();

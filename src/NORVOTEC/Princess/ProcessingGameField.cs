@@ -312,7 +312,7 @@ namespace NORVOTEC.Princess
         {
             switch (arg.tag)
             {
-                case Tag.StateUpdate:
+                case Tag.StateSetup:
                     // Refreshes only the booster actor that sent the signal, using its index into
                     // the session list.
                     if (arg.Name != "BoosterUpdate") return;

@@ -63,7 +63,7 @@ namespace NORVOTEC.Princess
             switch (arg.tag)
             {
                 // Старт уровня на поле
-                case Tag.StateSetup:
+                case Tag.StateStart:
                 {
                     // The game field processor must exist before GameFieldON is sent below, or
                     // nothing would receive that signal.

@@ -73,7 +73,7 @@ namespace NORVOTEC.Princess
             // sets the state to NONE.
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 211,
+                tag = 209,
                 Name = "GameFieldON"
             });
             ProcessingSignals.Send(new SignalUIChange

@@ -24,6 +24,7 @@ namespace NORVOTEC.Starters
 			Toolbox.Add<Processings.ProcessingResize>();
 			Toolbox.Add<ProcessingPaused>();
 			Toolbox.Add<ProcessingStoreData>();
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = 223});
 			Toolbox.Add<ProcessingSettings>();
 			Toolbox.Add<ProcessingTooltips>();
 			Toolbox.Add<ProcessingPopupAsk>();
@@ -44,6 +45,14 @@ namespace NORVOTEC.Starters
 		private void OnRectTransformDimensionsChange()
 		{
 			ProcessingSignals.Send(new Signals.SignalUIChange {tag = 210, Name = "RectTransformDimensionsChange"});
+		}
+
+		/// <summary>
+		/// Unity calls this when the window loses or gets focus; it shows or hides the paused screen.
+		/// </summary>
+		private void OnApplicationPause(bool paused)
+		{
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = paused ? 211 : 212, Name = "Paused"});
 		}
 	}
 }
