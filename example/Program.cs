@@ -144,6 +144,8 @@ namespace Example
                 if (go.GetComponent<Button>()) text.AppendLine($"[button] {path}");
                 if (go.GetComponent<Toggle>()) text.AppendLine($"[toggle] {path}: {(go.GetComponent<Toggle>().isOn ? "on" : "off")}");
                 if (go.GetComponent<Slider>()) text.AppendLine($"[slider] {path}: {go.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture)}");
+                var animator = go.GetComponent<Animator>();
+                if (animator && animator.LastPlayed != null) text.AppendLine($"[animation] {path}: {animator.LastPlayed}");
                 foreach (var source in go.GetComponents<AudioSource>())
                 {
                     if (source.isPlaying) text.AppendLine($"[audio] {path}: {source.clip.name}{(source.loop ? " (loop)" : "")}");

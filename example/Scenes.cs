@@ -83,7 +83,7 @@ namespace Example
 
             var player = Host.NewPrefab("ButtonPlayer");
             Child(player, "label", typeof(TextMeshProUGUI));
-            Child(player, "select");
+            Child(player, "select", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = "*";
             Child(Child(player, "delete", typeof(Button)), "label", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = "X";
             var select = Add<ButtonPlayerSelect>(player, typeof(Button));
             select.labelName = player.transform.Find("label").GetComponent<TextMeshProUGUI>();
@@ -327,7 +327,7 @@ namespace Example
                 {
                     next = new GameObject(name).transform;
                     next.SetParent(current, false);
-                    if (path.StartsWith("[UI]")) next.gameObject.AddComponent<RectTransform>();
+                    if (path.StartsWith("[UI]")) next = next.gameObject.AddComponent<RectTransform>();
                 }
                 current = next;
             }

@@ -6,8 +6,8 @@ namespace NORVOTEC
 {
     /// <summary>
     /// The localization table: Resources/Localization, a tab-separated text with a header row
-    /// "key, language..." and a row per key. Tag 209 loads it; tag 403 switches to the language
-    /// named, whatever its case, and relabels every live ILocalization.
+    /// "key, language..." and a row per key. Tag 209 loads it; tag 403 switches to another language,
+    /// named whatever its case, and relabels every live ILocalization.
     /// </summary>
     public class ProcessingLocalization : ProcessingBase, IReceive<SignalLocalizationsChange>
     {
@@ -52,7 +52,8 @@ namespace NORVOTEC
                     break;
                 case 403:
                     int idx = Langs.FindIndex(l => string.Equals(l, arg.Name, StringComparison.OrdinalIgnoreCase));
-                    if (idx < 0) return;
+                    // Only a change relabels: the current language named again does nothing.
+                    if (idx < 0 || Langs[idx] == Lang) return;
 
                     _langIDX = idx;
                     Lang = Langs[idx];

@@ -135,7 +135,9 @@ namespace NORVOTEC.Princess
                 Next = ProcessingLocalization.Default.GetLocalStringByName("loading_stage_02")
             });
             BetterStreamingAssets.Initialize();
-            Singleton<Toolbox>.Instance.StartCoroutine(this.Load("https://promo.publisher.example/promo2.xml"));
+            // config.ini's promo_url, when there, points the list at another server.
+            string url = this.GetConfigValue(BetterStreamingAssets.ReadAllLines("/cfg/config.ini"), "promo_url");
+            Singleton<Toolbox>.Instance.StartCoroutine(this.Load(url ?? "https://promo.publisher.example/promo2.xml"));
         }
         private void SetupFinish()
         {
