@@ -32,13 +32,46 @@ namespace Tests
         }
 
         /// <summary>
-        /// The example booted in a fresh folder, as a user starts it.
+        /// The example booted in a fresh folder, as a user starts it; "key=value" settings replace
+        /// or add config.ini lines in a copy of the game's data.
         /// </summary>
-        public static Example.Game Start()
+        public static Example.Game Start(params string[] config)
         {
-            Boot();
+            string temp = Boot();
+            string data = null;
+            if (config.Length > 0)
+            {
+                data = Path.Combine(temp, "data");
+                Directory.CreateDirectory(Path.Combine(data, "StreamingAssets", "cfg"));
+                Directory.CreateSymbolicLink(Path.Combine(data, "Resources"), Path.Combine(Application.dataPath, "Resources"));
+                foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "StreamingAssets")))
+                {
+                    File.Copy(file, Path.Combine(data, "StreamingAssets", Path.GetFileName(file)));
+                }
+                var lines = new List<string>(File.ReadAllLines(Path.Combine(Application.dataPath, "StreamingAssets", "cfg", "config.ini")));
+                foreach (string setting in config)
+                {
+                    lines.RemoveAll(l => l.Split('=')[0] == setting.Split('=')[0]);
+                    lines.Add(setting);
+                }
+                File.WriteAllLines(Path.Combine(data, "StreamingAssets", "cfg", "config.ini"), lines);
+            }
             var game = new Example.Game();
-            game.Boot();
+            game.Boot(data);
+            return game;
+        }
+
+        /// <summary>
+        /// From the start to the lobby, through the first run's profile when there is no save.
+        /// </summary>
+        public static Example.Game Lobby(string player = "Alice", params string[] config)
+        {
+            var game = Start(config);
+            game.Wait(20);
+            if (game.Set("InputField", player))
+            {
+                game.Click("ButtonYes");
+            }
             return game;
         }
 
