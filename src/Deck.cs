@@ -137,6 +137,15 @@ public class Deck : MonoBehaviour
 
     private void MakeObjects()
     {
+        // A new deal replaces the objects of the last one.
+        if (_cardObjects != null)
+        {
+            foreach (var card in _cardObjects) Destroy(card);
+            Destroy(_stockLabel.transform.parent.gameObject);
+            Destroy(_wasteLabel.transform.parent.gameObject);
+            Destroy(_undoButton.gameObject);
+        }
+
         _cardObjects = new GameObject[BoardCards];
         _cardLabels = new TextMeshProUGUI[BoardCards];
         var x = new float[BoardCards];
