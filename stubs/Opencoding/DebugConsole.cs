@@ -12,16 +12,14 @@ namespace Opencoding.Console
 
         /// <summary>
         /// Host-facing (not the real console's API): runs a typed command line against the registered
-        /// command handlers, writes the output to standard output and returns it. Refused, doing
-        /// nothing, while there is no console or it is disabled.
+        /// command handlers and returns the output, for the host to print. Refused, doing nothing,
+        /// while there is no console or it is disabled.
         /// </summary>
         public static string Run(string commandLine)
         {
-            string output = Instance == null || !Instance.enabled
+            return Instance == null || !Instance.enabled
                 ? "Console disabled, command refused: " + commandLine
                 : CommandHandlers.Execute(commandLine);
-            System.Console.WriteLine(output);
-            return output;
         }
     }
 }
