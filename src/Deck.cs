@@ -384,19 +384,8 @@ public class Deck : MonoBehaviour
         var session = Toolbox.Get<DataGameSession>();
         int stage = session.stage;
         int level = session.level;
-        // The hand's entry is made when the session has none yet.
-        while (session.listChapters.Count <= stage)
-        {
-            session.listChapters.Add(new DataChapter { Number = session.listChapters.Count, Hands = new List<DataHand>() });
-        }
+        // DataChapter and DataHand are structs: the hand is changed on a copy and written back.
         var chapter = session.listChapters[stage];
-        if (chapter.Hands == null)
-        {
-            chapter.Hands = new List<DataHand>();
-            session.listChapters[stage] = chapter;
-        }
-        while (chapter.Hands.Count <= level) chapter.Hands.Add(new DataHand { Number = chapter.Hands.Count });
-
         var hand = chapter.Hands[level];
         hand.Score = _score;
         hand.Stars = stars;
