@@ -42,7 +42,7 @@ namespace Tests
         private void Redeal()
         {
             _deck.Init();
-            Host.RunFrame(World.Frame);
+            Host.RunFrame(Example.Game.FrameTime);
             _signals.Got.Clear();
         }
 

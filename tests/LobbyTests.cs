@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using NORVOTEC;
 using NORVOTEC.Data;
@@ -41,12 +40,7 @@ namespace Tests
             game.Click("ButtonYes");
             Assert.Equal("Welcome Alice", Text(Bottom + "Panel_Welcome/label"));
 
-            string folder = Directory.GetCurrentDirectory();
-            Host.ResetWorld();
-            Directory.SetCurrentDirectory(folder);
-            game = new Example.Game();
-            game.Boot();
-            game.Wait(20);
+            game = World.Restart();
             Assert.False(Shown("[UI]/MasterCanvas/ResizebleCanvas/UIE - Rename"));
             Assert.Equal("Welcome Alice", Text(Bottom + "Panel_Welcome/label"));
         }
@@ -170,12 +164,7 @@ namespace Tests
             game.Click("ButtonOK");
             Assert.False(Shown("[UI]/MasterCanvas/ResizebleCanvas/UIE - Options"));
 
-            string folder = Directory.GetCurrentDirectory();
-            Host.ResetWorld();
-            Directory.SetCurrentDirectory(folder);
-            game = new Example.Game();
-            game.Boot();
-            game.Wait(20);
+            game = World.Restart();
             string screen = game.Show();
             Assert.Contains("ButtonPlay/label: Jouer", screen);
             Assert.Contains("[mixer] musicVolume = -30", screen);

@@ -221,9 +221,7 @@ namespace Tests
 
         private static Example.Game Restart()
         {
-            var game = new Example.Game();
-            game.Boot(Application.dataPath);
-            game.Wait(20);
+            var game = World.Restart();
             game.Click("More games");
             return game;
         }

@@ -261,8 +261,7 @@ public class PlayingTests
         Assert.True(Shown(Deck_ + "board_02(Clone)"));
 
         // The result saved the story's position: a new start in this folder reads it.
-        new Example.Game().Boot();
-        World.Run(20);
+        World.Restart();
         Assert.Equal((0, 0, 2), (Session.stage, Session.level, Session.storyLine));
     }
 

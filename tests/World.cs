@@ -15,8 +15,6 @@ namespace Tests
     /// </summary>
     public static class World
     {
-        public const float Frame = 1f / 30f;
-
         public static string Boot()
         {
             Host.ResetWorld();
@@ -62,6 +60,17 @@ namespace Tests
         }
 
         /// <summary>
+        /// A new start of the example in the same folder, on the same data, to the lobby.
+        /// </summary>
+        public static Example.Game Restart()
+        {
+            var game = new Example.Game();
+            game.Boot(Application.dataPath);
+            game.Wait(20);
+            return game;
+        }
+
+        /// <summary>
         /// From the start to the lobby, through the first run's profile when there is no save.
         /// </summary>
         public static Example.Game Lobby(string player = "Alice", params string[] config)
@@ -80,11 +89,6 @@ namespace Tests
             var asset = ScriptableObject.CreateInstance<T>();
             Toolbox.Add(asset);
             return asset;
-        }
-
-        public static void Run(float seconds)
-        {
-            for (float t = 0; t < seconds; t += Frame) Host.RunFrame(Frame);
         }
     }
 
