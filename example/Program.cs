@@ -1,5 +1,6 @@
 // The host's part: plays Unity for the game. It builds the scenes the game asks for, runs frames
-// at a fixed frame time and takes the typed commands of DESIGN.md, one a line, on standard input.
+// at a fixed frame time and takes the typed commands of README.md ("Typed commands"), one a
+// line, on standard input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,7 +82,8 @@ namespace Example
         }
 
         /// <summary>
-        /// Presses the mouse for a frame, fires the button (or flips the toggle) named, releases.
+        /// Presses the mouse for a frame, releases, then fires the button (or flips the toggle)
+        /// named, as Unity does on the release, and runs a frame.
         /// </summary>
         public bool Click(string name)
         {
@@ -89,11 +91,11 @@ namespace Example
             if (!target) return false;
 
             Host.SetMouse(true, target.transform.position);
+            Host.RunFrame(FrameTime);
+            Host.SetMouse(false, target.transform.position);
             var toggle = target.GetComponent<Toggle>();
             if (toggle) toggle.isOn = !toggle.isOn;
             else if (target.GetComponent<Button>().interactable) target.GetComponent<Button>().onClick.Invoke();
-            Host.RunFrame(FrameTime);
-            Host.SetMouse(false, target.transform.position);
             Host.RunFrame(FrameTime);
             return true;
         }

@@ -317,8 +317,11 @@ public class PlayingTests
         Assert.Contains("Info_01/TooltipTemplate(Clone)/bg/label: Sword: removes the next card", game.Show());
         game.Wait(1);
         Assert.True(Shown(Screen + "Info_01/TooltipTemplate(Clone)"));
+        game.Click("Info_02");
+        Assert.False(Shown(Screen + "Info_01/TooltipTemplate(Clone)"));
+        Assert.True(Shown(Screen + "Info_02/TooltipTemplate(Clone)"));
         Host.SetMouse(true, Vector2.zero);
         game.Wait(Example.Game.FrameTime);
-        Assert.False(Shown(Screen + "Info_01/TooltipTemplate(Clone)"));
+        Assert.False(Shown(Screen + "Info_02/TooltipTemplate(Clone)"));
     }
 }

@@ -184,8 +184,8 @@ namespace NORVOTEC
         public const int GroupTeleports = 102;
 
         /// <summary>
-        /// States run from 204 to 223, plus 250 and 300. Some numbers in that range, such as 205
-        /// and 213, are unused.
+        /// States run from 204 to 224, plus 250 and 300. 205, 213 and 224 are named only at the end
+        /// of this class (DestroyCard, StateUpdate, Pickable).
         /// </summary>
         [TagField(categoryName = "States")]
         public const int StateReloading = 204;
@@ -316,20 +316,35 @@ namespace NORVOTEC
         /// Names of the game's own signals; each takes the number that the other scripts send or
         /// handle for the same purpose.
         /// </summary>
+        [TagField(categoryName = "States")]
         public const int UIIntro = 210;
+        [TagField(categoryName = "States")]
         public const int BlurPauseOFF = 210;
+        [TagField(categoryName = "Sounds")]
         public const int Sound = 500;
+        [TagField(categoryName = "Sounds")]
         public const int SoundFX = 500;
+        [TagField(categoryName = "States")]
         public const int Level = 211;
+        [TagField(categoryName = "States")]
         public const int InitingResource = 209;
+        [TagField(categoryName = "States")]
         public const int InitingProcess = 207;
+        [TagField(categoryName = "States")]
         public const int InitingChapters = 210;
+        [TagField(categoryName = "States")]
         public const int UIServices = 222;
+        [TagField(categoryName = "States")]
         public const int Bonus = 218;
+        [TagField(categoryName = "States")]
         public const int StateUpdate = 213;
+        [TagField(categoryName = "States")]
         public const int DestroyCard = 205;
+        [TagField(categoryName = "States")]
         public const int Pickable = 224;
+        [TagField(categoryName = "Signals")]
         public const int UpdateStatisticsData = 406;
+        [TagField(categoryName = "Signals")]
         public const int UpdateFacebookScore = 407;
     }
 }

@@ -8,7 +8,7 @@ using DataGameSession = NORVOTEC.Data.DataGameSession;
 namespace NORVOTEC.Princess
 {
     /// <summary>
-    /// Builds a level's board inside the game field on StateSetup, and destroys it on StateEnd.
+    /// Builds a level's board inside the game field on StateStart, and destroys it on StateEnd.
     /// </summary>
     public class ProcessingLevelsManager : ProcessingBase, IReceive<SignalLevelManager>
     {
