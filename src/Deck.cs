@@ -63,6 +63,7 @@ public class Deck : MonoBehaviour
     private int _combo;
     private int _comboBest;
     private int _undoCombo;
+    private int _undoComboBest;
     private int _undoCard = -1;
     private bool _undoUsed;
     private int _pickableCard = -1;
@@ -71,11 +72,6 @@ public class Deck : MonoBehaviour
     #endregion
 
     #region Setup
-
-    private void Awake()
-    {
-        this_deck = this;
-    }
 
     public void Init()
     {
@@ -148,21 +144,12 @@ public class Deck : MonoBehaviour
 
         _cardObjects = new GameObject[BoardCards];
         _cardLabels = new TextMeshProUGUI[BoardCards];
-        var x = new float[BoardCards];
-        // Bottom row side by side; every other card centred over the two that cover it.
-        for (int i = BoardCards - 1; i >= 0; i--)
-        {
-            x[i] = _coveredBy[i] == null ? (i - 18 - 4.5f) * 0.6f : (x[_coveredBy[i][0]] + x[_coveredBy[i][1]]) / 2;
-        }
         for (int i = 0; i < BoardCards; i++)
         {
-            int row = i < 3 ? 0 : i < 9 ? 1 : i < 18 ? 2 : 3;
-
             int idx = i;
             var button = MakeButton($"card_{i:00}", board, out _cardLabels[i]);
             button.onClick.AddListener(() => OnCardTap(idx));
             _cardObjects[i] = button.gameObject;
-            _cardObjects[i].transform.localPosition = new Vector3(x[i], -row * 0.4f, 0);
         }
 
         MakeButton("stock", transform, out _stockLabel).onClick.AddListener(OnStockTap);
@@ -207,6 +194,7 @@ public class Deck : MonoBehaviour
 
         undo_previous_score = _score;
         _undoCombo = _combo;
+        _undoComboBest = _comboBest;
         _undoCard = i;
         current_last_move = last_move.card;
 
@@ -252,6 +240,7 @@ public class Deck : MonoBehaviour
                 _waste.RemoveAt(_waste.Count - 1);
                 _removed[_undoCard] = false;
                 _combo = _undoCombo;
+                _comboBest = _undoComboBest;
                 break;
             case last_move.stock:
                 _stock.Add(_waste[_waste.Count - 1]);

@@ -292,6 +292,19 @@ namespace Tests
 
             _game.Click("undo");
             Assert.Equal((taken, stock, false), (Waste, Stock, undo.interactable));
+
+            // An undone take leaves no best combo behind: a hand then won by the sword alone shows none.
+            Redeal();
+            Seek(() => Adjoining() >= 0);
+            Tap(Adjoining());
+            _game.Click("undo");
+            _deck.Destroy_n_casual_cards(28);
+            foreach (int i in Left())
+            {
+                Booster(0);
+                Tap(i);
+            }
+            Assert.Equal((true, 0, 0), (_deck.game_end, Hand().Score, Hand().ComboBest));
         }
     }
 }
