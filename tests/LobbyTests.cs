@@ -93,7 +93,10 @@ namespace Tests
                 if (label && label.activeInHierarchy && label.GetComponent<TextMeshProUGUI>().text != "") percents.Add(label.GetComponent<TextMeshProUGUI>().text);
             }
 
+            // One step at a time: each names its stage, then reports 1 of 2, 2 of 2, then Finish.
+            Assert.Equal(new[] { 207, 204, 207, 204, 204 }, steps.Got.Select(s => s.tag));
             Assert.Equal(new[] { "Settings", "Sounds" }, steps.Got.Where(s => s.tag == 207).Select(s => s.Next));
+            Assert.Equal(new[] { 0.5f, 1f, 1f }, steps.Got.Where(s => s.tag == 204).Select(s => s.progress));
             Assert.Equal("Finish", steps.Got.Last().Next);
             Assert.Contains("15%", percents);
             Assert.Equal("100%", percents.Last());

@@ -9,7 +9,7 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T value);
 
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo }
 
     public static class DOTween
     {

@@ -5,7 +5,6 @@ namespace DG.Tweening
 {
     public class Tween
     {
-        public object id;
         private readonly Action<float> _apply;
         private readonly float _duration;
         private float _elapsed;
@@ -27,7 +26,7 @@ namespace DG.Tweening
         public Tween OnUpdate(TweenCallback action) { _onUpdate = action; return this; }
         public Tween OnStepComplete(TweenCallback action) { _onStepComplete = action; return this; }
         public Tween SetAutoKill(bool autoKill) { _autoKill = autoKill; return this; }
-        public Tween SetId(object id) { this.id = id; return this; }
+        public Tween SetId(object id) => this;
 
         public void Kill()
         {

@@ -6,6 +6,5 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public float fillAmount = 1f;
         public bool preserveAspect;
-        public Color color = new Color(1f, 1f, 1f, 1f);
     }
 }

@@ -49,10 +49,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, name = texture.name };
+            => new Sprite { texture = texture, name = texture.name };
     }
 
     public class TextAsset : Object

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public AudioMixerGroup outputAudioMixerGroup;
 
         public bool isPlaying => _playing;

@@ -17,13 +17,9 @@ namespace UnityEngine
 
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
 
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
-
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
     }
 
     public class Behaviour : Component

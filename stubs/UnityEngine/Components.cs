@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Camera, Canvas, Animator, ParticleSystem and RectTransformUtility
 // (Unity engine): the state the scripts set and read, nothing drawn.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -32,17 +31,12 @@ namespace UnityEngine
     /// <summary>Plays nothing; it remembers what it was told, for the host and tests to read.</summary>
     public class Animator : Behaviour
     {
-        private List<string> _triggers;
-
         /// <summary>The state name last given to Play, or null (host-facing, not Unity's).</summary>
         public string LastPlayed { get; private set; }
 
-        /// <summary>Every trigger set, in order (host-facing, not Unity's).</summary>
-        public List<string> Triggers => _triggers ??= new List<string>();
-
         public void Play(string stateName) => LastPlayed = stateName;
 
-        public void SetTrigger(string name) => Triggers.Add(name);
+        public void SetTrigger(string name) { }
     }
 
     public class ParticleSystem : Component

@@ -18,8 +18,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-
         public void RemoveAllListeners() => Listeners.Clear();
 
         /// <summary>Calls a snapshot, so listeners may add or remove listeners.</summary>
@@ -37,10 +35,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> Listeners => _listeners ??= new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
-
-        public void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke(T0 arg0)
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null, default);
-
         /// <summary>The copy keeps the original's local position and scale under the parent.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, null, default);
 

@@ -67,18 +67,5 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
 
         public static void SetString(string key, string value) => Set(key, value ?? "");
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Write();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Write();
-        }
     }
 }

@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine): assets read from
 // Application.dataPath + "/Resources", found by path without extension. A .prefab file gives a
-// blank GameObject named after it, a .wav/.ogg/.mp3 an AudioClip, a .png/.jpg a Texture2D or
-// Sprite, a .txt/.csv/.xml/.json a TextAsset, and a .json/.asset file asked for as a
-// ScriptableObject type an instance of it filled from the JSON (object references given as
-// Resources paths). Loaded assets are cached per file and kind.
+// blank GameObject named after it, an .ogg an AudioClip, a .txt/.json a TextAsset, and a .json
+// file asked for as a ScriptableObject type an instance of it filled from the JSON (object
+// references given as Resources paths). Loaded assets are cached per file and kind.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,11 +59,9 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".prefab": return typeof(GameObject);
-                case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
-                case ".png": case ".jpg": case ".jpeg": return type == typeof(Sprite) ? typeof(Sprite) : typeof(Texture2D);
-                case ".asset": return IsAssetType(type) ? type : null;
+                case ".ogg": return typeof(AudioClip);
                 case ".json": return IsAssetType(type) ? type : typeof(TextAsset);
-                case ".txt": case ".csv": case ".xml": return typeof(TextAsset);
+                case ".txt": return typeof(TextAsset);
                 default: return null;
             }
         }
@@ -78,13 +75,6 @@ namespace UnityEngine
             if (kind == typeof(GameObject)) asset = Host.NewPrefab(name);
             else if (kind == typeof(AudioClip)) asset = new AudioClip(name);
             else if (kind == typeof(TextAsset)) asset = new TextAsset(File.ReadAllBytes(file));
-            else if (kind == typeof(Texture2D) || kind == typeof(Sprite))
-            {
-                var texture = new Texture2D(2, 2) { name = name };
-                texture.LoadImage(File.ReadAllBytes(file));
-                asset = kind == typeof(Texture2D) ? texture
-                    : Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            }
             else asset = ScriptableObject.CreateInstance(kind);
             asset.name = name;
             // Cached before filling, so an asset that refers back to itself gets itself.

@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -31,7 +30,6 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
         public bool isDone => _done;
 
         /// <summary>Null on success, else what went wrong (also a non-2xx status).</summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace NORVOTEC
@@ -10,8 +9,6 @@ namespace NORVOTEC
     public class Actor : MonoBehaviour
     {
         public Transform selfTransform;
-
-        protected readonly List<IData> datas = new List<IData>();
 
         private void Awake()
         {
@@ -28,7 +25,6 @@ namespace NORVOTEC
         public void Add(IData data, StorageType type)
         {
             data.Setup(this);
-            datas.Add(data);
         }
     }
 }

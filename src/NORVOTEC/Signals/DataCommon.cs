@@ -15,11 +15,10 @@ namespace NORVOTEC.Signals
             public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
-        public SignalSoundFX(int tag, string name = null, int value = 0)
+        public SignalSoundFX(int tag, string name = null)
         {
             this.tag = tag;
             Name = name;
-            Value = value;
         }
 
         public Int32 tag;
@@ -42,11 +41,10 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalAnaliticsData
     {
-        public SignalAnaliticsData(int tag, string name = null, int value = 0, string from = null, string to = null)
+        public SignalAnaliticsData(int tag, string name = null, string from = null, string to = null)
         {
             this.tag = tag;
             Name = name;
-            Value = value;
             From = from;
             To = to;
         }
@@ -105,11 +103,10 @@ namespace NORVOTEC.Signals
             public const int InitAdvance = 204, InitSequenceStart = 207, InitComplete = 230, InitSequenceComplete = 231;
         }
 
-        public SignalInitingChange(int tag, string next = null, float progress = 0)
+        public SignalInitingChange(int tag, string next = null)
         {
             this.tag = tag;
             Next = next;
-            this.progress = progress;
         }
 
         public int tag;
