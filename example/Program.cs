@@ -46,7 +46,8 @@ namespace Example
             Host.Build(Scenes.Start);
         }
 
-        private static string Repository(string dir)
+        /// <summary>The nearest folder, from dir up, that holds src/Game.csproj; null if none.</summary>
+        public static string Repository(string dir)
         {
             while (dir != null && !File.Exists(Path.Combine(dir, "src", "Game.csproj"))) dir = Path.GetDirectoryName(dir);
             return dir;

@@ -18,9 +18,7 @@ namespace Tests
         public static string Boot()
         {
             Host.ResetWorld();
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "src", "Game.csproj"))) dir = Path.GetDirectoryName(dir);
-            Application.dataPath = Path.Combine(dir, "src");
+            Application.dataPath = Path.Combine(Example.Game.Repository(AppContext.BaseDirectory), "src");
 
             string temp = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(temp);

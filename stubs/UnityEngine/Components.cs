@@ -28,7 +28,7 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
-    /// <summary>Plays nothing; it remembers what it was told, for the host and tests to read.</summary>
+    /// <summary>Plays nothing; it remembers the state it was last told to play, for the host and tests to read.</summary>
     public class Animator : Behaviour
     {
         /// <summary>The state name last given to Play, or null (host-facing, not Unity's).</summary>
