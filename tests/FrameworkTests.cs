@@ -1,3 +1,4 @@
+using System.Linq;
 using NORVOTEC;
 using NORVOTEC.Signals;
 using NORVOTEC.UIActors.Popups;
@@ -33,6 +34,21 @@ namespace Tests
             Assert.Equal("fr", ProcessingLocalization.Default.Lang);
             Assert.Equal("Chargement", actor.dataPopup.title.text);
             Assert.Equal("no_such_key", actor.dataPopup.content.text);
+        }
+
+        [Fact]
+        public void AMouseReleaseAfterAPressClearsTheCellSelection()
+        {
+            World.Boot();
+            _ = Toolbox.Instance;
+            var cells = new Recorder<SignalDataUpdate>();
+            // As a popup's Show makes it.
+            Toolbox.Add<NORVOTEC.Game.ProcessingGameInput>().IsActive = true;
+            Host.SetMouse(true, Vector2.zero);
+            Host.RunFrame(Example.Game.FrameTime);
+            Host.SetMouse(false, Vector2.zero);
+            Host.RunFrame(Example.Game.FrameTime);
+            Assert.Equal((425, "Cells"), (cells.Got.Single().tag, cells.Got.Single().Name));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using NORVOTEC;
 using NORVOTEC.Data;
@@ -43,6 +44,17 @@ namespace Tests
             game = World.Restart();
             Assert.False(Shown("[UI]/MasterCanvas/ResizebleCanvas/UIE - Rename"));
             Assert.Equal("Welcome Alice", Text(Bottom + "Panel_Welcome/label"));
+
+            // Deleting the only profile asks for a first one again; an unreadable save starts
+            // as a first run.
+            game.Click("Change player");
+            game.Click("delete#1");
+            game.Click("ButtonYes");
+            Assert.Contains("UIE - Rename/Popup/PanelBG/Title/label: Enter your name", game.Show());
+            File.WriteAllText("c:/Games/LORVOZA/Princess Solitaire/Player.dat", "not a save");
+            game = World.Restart();
+            Assert.Contains("UIE - Rename/Popup/PanelBG/Title/label: Enter your name", game.Show());
+            Assert.Equal("not a save", File.ReadAllText("c:/Games/LORVOZA/Princess Solitaire/Player.dat"));
         }
 
         [Fact]
@@ -145,6 +157,17 @@ namespace Tests
             Assert.Equal(6, Toolbox.Get<DataGameSession>().Saves.Saves.Count);
             Assert.DoesNotContain(": NEW", game.Show());
 
+            // Deleting the selected profile selects the one after it, or the one before when it
+            // was the last, and leaves the others as they were.
+            game.Click("delete#6");
+            game.Click("ButtonYes");
+            Assert.Equal("P3", Toolbox.Get<DataGameSession>().PlayerName);
+            game.Click("Alice");
+            game.Click("delete#1");
+            game.Click("ButtonYes");
+            Assert.Equal(new[] { "P0", "P1", "P2", "P3" }, Toolbox.Get<DataGameSession>().Saves.Saves.Select(s => s.Name));
+            Assert.Equal(("P0", 0), (Toolbox.Get<DataGameSession>().PlayerName, Toolbox.Get<DataGameSession>().Saves.currentSlot));
+
             game.Click("ButtonOK");
             Assert.False(Shown("[UI]/MasterCanvas/ResizebleCanvas/UIE - ChangePlayer"));
         }
@@ -200,6 +223,12 @@ namespace Tests
             game.Click("Exit");
             game.Click("ButtonYes");
             Assert.True(Host.QuitRequested);
+
+            // A disposed lobby leaves no listener on the buttons.
+            game = World.Lobby();
+            Toolbox.Get<NORVOTEC.MainUI.ProcessingLobby>().Dispose();
+            game.Click("Exit");
+            Assert.False(Shown("[UI]/MasterCanvas/ResizebleCanvas/UIE - Ask"));
         }
 
         [Fact]

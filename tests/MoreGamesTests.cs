@@ -158,6 +158,12 @@ namespace Tests
             Assert.Equal(tiles.Select(t => t.Link), Tiles().Select(t => t.Link));
             Assert.DoesNotContain(tiles[0], Tiles());
             Assert.Equal(asked.Length, promo.Requests.Count);
+
+            // With no game name in the config, the game itself is listed too.
+            game = World.Lobby("Alice", "promo_url=" + promo.Url + "promo2.xml", "promo_game_name");
+            game.Click("More games");
+            Assert.True(Promo.Ready(game));
+            Assert.Contains("https://games.example/solitaire-tale", Tiles().Select(t => t.Link));
         }
 
         [Fact]
@@ -227,7 +233,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WithTheServerDownThePanelStaysOpenWithoutOk()
+        public void WithTheServerDownThePanelShowsOnlyOkAndCloses()
         {
             using var promo = new Promo(serve: false);
             TextWriter errors = Console.Error;
@@ -237,9 +243,10 @@ namespace Tests
             {
                 var game = promo.Lobby();
                 Assert.True(game.Click("More games"));
-                Assert.False(Promo.Ready(game, 2));
-                Assert.True(Shown(Panel));
+                Assert.True(Promo.Ready(game));
                 Assert.Empty(Tiles());
+                Assert.True(game.Click("ButtonOK"));
+                Assert.False(Shown(Panel));
                 Assert.Contains("UIE - Lobby/Location_Canvas/PanelBottom/Panel_Welcome/label: Welcome Alice", game.Show());
             }
             finally

@@ -113,6 +113,16 @@ public class PlayingTests
         Assert.False(Shown(UI + "UIE - StoryTale"));
         Assert.True(Shown(Deck_ + "board_02(Clone)"));
         Assert.Equal((0, 1), (Session.stage, Session.level));
+
+        // A first line for level 1 (shortcut: set on the loaded location): Play shows it, and Skip
+        // stays on it and starts level 0.
+        game = World.Lobby();
+        Toolbox.Get<DataGameLocations>().dataLocations[0].location.story_line[0].levelToShow = 1;
+        game.Click("ButtonPlay");
+        Assert.Contains("content: What a lovely morning in the forest!", game.Show());
+        game.Click("ButtonSkip");
+        Assert.Equal(0, Session.storyLine);
+        Assert.True(Shown(Deck_ + "board_01(Clone)"));
     }
 
     [Fact]
@@ -180,6 +190,8 @@ public class PlayingTests
     {
         var game = Level(Full); // shortcut: full meters
         game.Click("Booster_01");
+        game.Click("Booster_01");
+        Assert.Equal((0, 0f), (Go(Field + "CursorArea").transform.childCount, Fill(1)));
         game.Click("Booster_01");
         Assert.Equal(0, Go(Field + "CursorArea").transform.childCount);
         var card = Refused();

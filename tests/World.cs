@@ -29,7 +29,7 @@ namespace Tests
 
         /// <summary>
         /// The example booted in a fresh folder, as a user starts it; "key=value" settings replace
-        /// or add config.ini lines in a copy of the game's data.
+        /// or add config.ini lines in a copy of the game's data, and a key alone removes its line.
         /// </summary>
         public static Example.Game Start(params string[] config)
         {
@@ -48,7 +48,7 @@ namespace Tests
                 foreach (string setting in config)
                 {
                     lines.RemoveAll(l => l.Split('=')[0] == setting.Split('=')[0]);
-                    lines.Add(setting);
+                    if (setting.Contains('=')) lines.Add(setting);
                 }
                 File.WriteAllLines(Path.Combine(data, "StreamingAssets", "cfg", "config.ini"), lines);
             }

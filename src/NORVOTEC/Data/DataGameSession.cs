@@ -38,12 +38,21 @@ namespace NORVOTEC.Data
         public void Delete(int idx)
         {
             // Keeps currentSlot on the same save when an earlier slot is removed. Deleting the
-            // current slot itself leaves the index pointing at the slot that follows it.
-            if (idx < currentSlot)
+            // current slot leaves the index on the slot that follows it, or on the one before when
+            // it was the last, and the session takes that slot before the save. Deleting the only
+            // slot asks for a first player instead.
+            bool wasCurrent = idx == currentSlot;
+            if (idx < currentSlot || wasCurrent && idx == Saves.Count - 1 && idx > 0)
             {
                 currentSlot--;
             }
             Saves.Remove(Saves[idx]);
+            if (Saves.Count == 0)
+            {
+                ProcessingSignals.Send(new SignalUIChange(SignalUIChange.Tag.SetPlayer, "PlayerFirst"));
+                return;
+            }
+            if (wasCurrent) ProcessingSignals.Send(new SignalUIChange(SignalUIChange.Tag.SetPlayer, "PlayerSelect", currentSlot));
             ProcessingSignals.Send(new SignalUIChange(Tag.UIServices));
         }
     }

@@ -37,8 +37,7 @@ namespace NORVOTEC.Game
             if (_isActive == false)
                 return;
 
-            // While the button is held nothing happens here, and nothing in Tick ever sets
-            // _isPressed or _selectedGO.
+            // While the button is held the press is remembered; nothing here sets _selectedGO.
             if (!Input.GetMouseButton(0))
             {
                 if (_isPressed == false)
@@ -55,6 +54,7 @@ namespace NORVOTEC.Game
                 _isPressed = false;
                 return;
             }
+            _isPressed = true;
         }
     }
 }

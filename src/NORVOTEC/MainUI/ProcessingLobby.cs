@@ -309,6 +309,10 @@ namespace NORVOTEC.MainUI
         protected override void OnDispose()
         {
             _btnSettings.onClick.RemoveAllListeners();
+            _btnPlay.onClick.RemoveAllListeners();
+            _btnMoreGames.onClick.RemoveAllListeners();
+            _btnExit.onClick.RemoveAllListeners();
+            _btnChangePlayer.onClick.RemoveAllListeners();
         }
 
 

@@ -340,7 +340,7 @@ namespace NORVOTEC.Princess
                             if (_state == StateGame.PLAYER)
                             {
                                 // Resets the sword meter as soon as it is armed, so cancelling it
-                                // afterwards does not give the charge back.
+                                // afterwards does not give the charge back; the cancel shows it.
                                 listGameBoosters[0].currentScore = 0;
                                 Deck.this_deck.current_bonus_selected = Deck.bonus_type.destroy_one;
                                 _booster = arg.actor;
@@ -350,6 +350,7 @@ namespace NORVOTEC.Princess
                             {
                                 Deck.this_deck.current_bonus_selected = Deck.bonus_type.none;
                                 _booster = null;
+                                UpdateUIBoosters();
                                 
                                 ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateEnd, Name = "CursorSword" });
                             }

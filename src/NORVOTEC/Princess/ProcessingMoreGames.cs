@@ -62,7 +62,7 @@ namespace NORVOTEC.Princess
             }
             this._moregames.gameObject.SetActive(value: true);
             // While the list is still loading, the OK button is hidden. NewTiles shows it again
-            // when the tiles are built.
+            // when the tiles are built, and Load when it ends without them.
             if (!this.isReady)
             {
                 this._btnOk.gameObject.SetActive(value: false);
@@ -111,6 +111,7 @@ namespace NORVOTEC.Princess
         {
             foreach (Transform item in target)
             {
+                UnityEngine.Object.Destroy(item.GetComponent<Image>().sprite);
                 UnityEngine.Object.Destroy(item.gameObject);
             }
         }
@@ -167,8 +168,8 @@ namespace NORVOTEC.Princess
             return null;
         }
         /// <summary>
-        /// Quietly does nothing if the download fails or if no games qualify. In that case isReady
-        /// stays false and the panel stays open with no OK button.
+        /// If the download fails, the config is empty or no games qualify, isReady stays false and
+        /// only the OK button shows, so the panel can be closed; the next opening loads again.
         /// </summary>
         private IEnumerator Load(string url)
         {
@@ -180,16 +181,15 @@ namespace NORVOTEC.Princess
             yield return xml;
             if (!string.IsNullOrEmpty(xml.error))
             {
+                this._btnOk?.gameObject.SetActive(value: true);
                 yield break;
             }
             string text = "/cfg/config.ini";
             string[] configLines = BetterStreamingAssets.ReadAllLines(text);
-            // Yielding here only waits one frame and does not stop the method. With an empty
-            // config, selfGameName is null, and the comparison below throws on the first complete
-            // entry.
             if (configLines.Length == 0)
             {
-                yield return null;
+                this._btnOk?.gameObject.SetActive(value: true);
+                yield break;
             }
             string section = this.GetConfigValue(configLines, "promo_lang");
             string portal = this.GetConfigValue(configLines, "promo_portal");
@@ -224,8 +224,9 @@ namespace NORVOTEC.Princess
                     string image = item.Attributes["image"].InnerText;
                     string link = item.Attributes["link"].InnerText;
                     // Entries with an empty name, image or link are skipped. So is the game
-                    // itself, compared without regard to case or surrounding spaces.
-                    if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(image) && !string.IsNullOrEmpty(link) && name.ToLower().Trim() != selfGameName.ToLower().Trim())
+                    // itself, compared without regard to case or surrounding spaces, when the
+                    // config names it.
+                    if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(image) && !string.IsNullOrEmpty(link) && name.ToLower().Trim() != selfGameName?.ToLower().Trim())
                     {
                         // The JPEG is tried first. Any ".png" in the URL is replaced, so "a.png"
                         // becomes "a.jpg".
@@ -250,6 +251,7 @@ namespace NORVOTEC.Princess
             }
             if (definitions.Count <= 0)
             {
+                this._btnOk?.gameObject.SetActive(value: true);
                 yield break;
             }
             List<WWW> asyncLoadersJpeg = new List<WWW>();
@@ -334,6 +336,10 @@ namespace NORVOTEC.Princess
             {
                 this.isReady = true;
                 this.SetupFinish();
+            }
+            else
+            {
+                this._btnOk?.gameObject.SetActive(value: true);
             }
         }
         /// <summary>

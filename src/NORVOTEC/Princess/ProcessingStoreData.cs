@@ -180,8 +180,8 @@ namespace NORVOTEC.Princess
 				{
 					stream.Close();
 				}
-				Debug.Log($"The process failed try SaveData");
-				SaveData();
+				// The file that failed to load is not written over here.
+				Debug.LogError($"The process failed: {ex.Message}");
 			}
 		}
 	}

@@ -115,7 +115,8 @@ namespace NORVOTEC.Princess
 			Debug.Log(string.Format("SkipStory current stage:{0} level:{1} storyLine:{2}", stage, level, storyLine));
 
 			// Walks forward from the current entry until one needs a level the player has not
-			// reached, then steps back one so that entry stays current.
+			// reached, then steps back one (never before the first entry) so that entry stays
+			// current.
 			int slCount = dt_loc.dataLocations[stage].location.story_line.Count;
 			int levelsCount = dt_loc.dataLocations[stage].location.boards_preferences.Count;
 			for(int i=storyLine; i< slCount; i++)
@@ -123,9 +124,7 @@ namespace NORVOTEC.Princess
 				StoryLinePersonage story = dt_loc.dataLocations[stage].location.story_line[i];
 				if(level < story.levelToShow)
 				{
-					// The step back can give -1 when the first entry already needs a higher level,
-					// and that value is stored in the session.
-					i--;
+					if (i > 0) i--;
 					session.storyLine = i;
 		            ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
 					if (!Toolbox.Contains<ProcessingLevelsManager>()) {
@@ -209,8 +208,8 @@ namespace NORVOTEC.Princess
 			Object.Instantiate(screenStory, _uiScreenPanel);
 			StoryLinePersonage story = dt_loc.dataLocations[stage].location.story_line[storyLine];
 			// An entry that needs a higher level is not shown yet; the previous entry is shown
-			// again instead. When storyLine is 0 this indexes -1.
-			if(level < story.levelToShow)
+			// again instead. The first entry has none before it and is shown.
+			if(level < story.levelToShow && storyLine > 0)
 			{
 				Debug.Log("ProcessingStoryTale :ShowStory storyLine--");
 				Debug.Log(string.Format("stage:{0} level:{1} storyLine:{2}", stage, level, storyLine));
