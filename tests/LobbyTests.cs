@@ -51,10 +51,11 @@ namespace Tests
             game.Click("delete#1");
             game.Click("ButtonYes");
             Assert.Contains("UIE - Rename/Popup/PanelBG/Title/label: Enter your name", game.Show());
-            File.WriteAllText("c:/Games/LORVOZA/Princess Solitaire/Player.dat", "not a save");
+            string save = "c:/Games/LORVOZA/Princess Solitaire/Player.dat";
+            File.WriteAllText(save, "not a save");
             game = World.Restart();
             Assert.Contains("UIE - Rename/Popup/PanelBG/Title/label: Enter your name", game.Show());
-            Assert.Equal("not a save", File.ReadAllText("c:/Games/LORVOZA/Princess Solitaire/Player.dat"));
+            Assert.Equal("not a save", File.ReadAllText(save));
         }
 
         [Fact]

@@ -102,9 +102,10 @@ namespace Tests
                 }
             }
 
-            public Example.Game Lobby()
+            /// <summary>To the lobby with the list's address, and any other settings, in config.ini.</summary>
+            public Example.Game Lobby(params string[] config)
             {
-                return World.Lobby("Alice", "promo_url=" + Url + "promo2.xml");
+                return World.Lobby("Alice", config.Prepend("promo_url=" + Url + "promo2.xml").ToArray());
             }
 
             /// <summary>Runs frames until the OK button shows, for at most a few seconds of the server's time.</summary>
@@ -160,7 +161,7 @@ namespace Tests
             Assert.Equal(asked.Length, promo.Requests.Count);
 
             // With no game name in the config, the game itself is listed too.
-            game = World.Lobby("Alice", "promo_url=" + promo.Url + "promo2.xml", "promo_game_name");
+            game = promo.Lobby("promo_game_name");
             game.Click("More games");
             Assert.True(Promo.Ready(game));
             Assert.Contains("https://games.example/solitaire-tale", Tiles().Select(t => t.Link));
