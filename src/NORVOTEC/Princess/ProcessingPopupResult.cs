@@ -94,7 +94,7 @@ namespace NORVOTEC.Princess
 			//--------------- SFX ---------------
 			ProcessingSignals.Send(new SignalSoundFX()
 			{
-				tag = TagHandler.tag6__Sound_Effects_2d__SFX__0x1f4__MusicControl_SoundEffects_PlaySFX,
+				tag = SignalSoundFX.Tag.PlaySFX,
 				Name = "ButtonTap"
 			});
 			//---------------
@@ -150,7 +150,7 @@ namespace NORVOTEC.Princess
 			//--------------- SFX ---------------
 			ProcessingSignals.Send(new SignalSoundFX()
 			{
-				tag = TagHandler.tag6__Sound_Effects_2d__SFX__0x1f4__MusicControl_SoundEffects_PlaySFX,
+				tag = SignalSoundFX.Tag.PlaySFX,
 				Name = "ButtonTap"
 			});
 			//---------------
