@@ -223,9 +223,8 @@ namespace NORVOTEC.MainUI
         public void HandleSignal(SignalUpdateGameSession arg)
         {
             DataGameSession session = Toolbox.Get<DataGameSession>();
-            SignalUpdateGameSession.Tag tag = (SignalUpdateGameSession.Tag)arg.tag;
 
-            switch (tag)
+            switch (arg.tag)
             {
                 case SignalUpdateGameSession.Tag.UpdateName:
 
@@ -243,10 +242,9 @@ namespace NORVOTEC.MainUI
 
         public void HandleSignal(SignalUIChange arg)
         {
-            SignalUIChange.Tag tag = (SignalUIChange.Tag)arg.tag;
-            String name = (String)arg.Name;
+            String name = arg.Name;
 
-            switch (tag)
+            switch (arg.tag)
             {
 
                 case SignalUIChange.Tag.StateChange:

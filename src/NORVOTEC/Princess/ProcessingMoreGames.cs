@@ -37,8 +37,7 @@ namespace NORVOTEC.Princess
         /// </summary>
         public void HandleSignal(SignalUIChange arg)
         {
-            int tag = arg.tag;
-            if (tag != 210)
+            if (arg.tag != 210)
             {
                 return;
             }
@@ -121,8 +120,7 @@ namespace NORVOTEC.Princess
         /// </summary>
         public void HandleSignal(SignalGlobalInit arg)
         {
-            int tag = arg.tag;
-            if (tag == 211)
+            if (arg.tag == 211)
             {
                 this.Setup();
             }

@@ -159,8 +159,7 @@ namespace NORVOTEC.Princess
 
         public void HandleSignal(SignalUIChange arg)
         {
-            int tag = arg.tag;
-            if (tag != 210)
+            if (arg.tag != 210)
             {
                 return;
             }

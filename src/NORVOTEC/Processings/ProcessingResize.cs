@@ -87,9 +87,7 @@ namespace NORVOTEC.Processings
 
         public void HandleSignal(SignalUIChange arg)
         {
-            SignalUIChange.Tag tag = (SignalUIChange.Tag)arg.tag;
-
-            switch (tag)
+            switch (arg.tag)
             {
                 case SignalUIChange.Tag.StateChange:
 

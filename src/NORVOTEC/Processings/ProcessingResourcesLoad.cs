@@ -22,10 +22,9 @@ namespace NORVOTEC.Processings
         }
         public void HandleSignal(SignalResourceInit arg)
         {
-            SignalResourceInit.Tag tag = (SignalResourceInit.Tag)arg.tag;
-            String name = (String)arg.Name;
+            String name = arg.Name;
 
-            switch (tag)
+            switch (arg.tag)
             {
                 case SignalResourceInit.Tag.Location:
 

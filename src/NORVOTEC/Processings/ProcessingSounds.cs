@@ -70,9 +70,7 @@ namespace NORVOTEC.Processings
 
         public void HandleSignal(SignalGlobalInit arg)
         {
-            SignalGlobalInit.Tag tag = (SignalGlobalInit.Tag)arg.tag;
-
-            switch (tag)
+            switch (arg.tag)
             {
                 case SignalGlobalInit.Tag.SoundReady:
                     Setup();
@@ -124,7 +122,7 @@ namespace NORVOTEC.Processings
 
             // Music plays unless the stored music volume is zero or less; the default is 1 when
             // nothing is stored.
-            float musics = (float)(PlayerPrefs.GetFloat("volumeMUSIC", 1f));
+            float musics = PlayerPrefs.GetFloat("volumeMUSIC", 1f);
 
             if (musics > 0) m_Play = true;
             else m_Play = false;
@@ -267,10 +265,7 @@ namespace NORVOTEC.Processings
 
         public void HandleSignal(SignalSoundFX arg)
         {
-            SignalSoundFX.Tag tag = (SignalSoundFX.Tag)arg.tag;
-
-
-            switch (tag)
+            switch (arg.tag)
             {
                 case SignalSoundFX.Tag.PlaySFXStop:
 

@@ -7,12 +7,9 @@ namespace NORVOTEC.Signals
     /// </summary>
     public struct SignalSoundFX
     {
-        public struct Tag
+        public static class Tag
         {
             public const int PlaySFX = 500, PlaySFXStop = 501, PlayMusic = 502, PlayMusicStop = 503, PlayAmbient = 504, PlayAmbientStop = 505;
-            private int _value;
-            public static implicit operator int(Tag tag) => tag._value;
-            public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
         public SignalSoundFX(int tag, string name = null)
@@ -82,12 +79,9 @@ namespace NORVOTEC.Signals
 
     public struct SignalGlobalInit
     {
-        public struct Tag
+        public static class Tag
         {
             public const int SoundReady = 211;
-            private int _value;
-            public static implicit operator int(Tag tag) => tag._value;
-            public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
         public int tag;
@@ -174,12 +168,9 @@ namespace NORVOTEC.Signals
 
     public struct SignalResourceInit
     {
-        public struct Tag
+        public static class Tag
         {
             public const int Location = 209;
-            private int _value;
-            public static implicit operator int(Tag tag) => tag._value;
-            public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
         public SignalResourceInit(int tag, string name = null, int value = 0)
@@ -228,12 +219,9 @@ namespace NORVOTEC.Signals
 
     public struct SignalUIChange
     {
-        public struct Tag
+        public static class Tag
         {
             public const int StateChange = 210, SetPlayer = 401, RectTransformDimensionsChange = 260;
-            private int _value;
-            public static implicit operator int(Tag tag) => tag._value;
-            public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
         public SignalUIChange(int tag, string name = null, int value = 0)
@@ -250,12 +238,9 @@ namespace NORVOTEC.Signals
 
     public struct SignalUpdateGameSession
     {
-        public struct Tag
+        public static class Tag
         {
             public const int UpdateName = 406;
-            private int _value;
-            public static implicit operator int(Tag tag) => tag._value;
-            public static explicit operator Tag(int value) => new Tag { _value = value };
         }
 
         public int tag;

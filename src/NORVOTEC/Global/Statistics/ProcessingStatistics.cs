@@ -96,8 +96,8 @@ namespace NORVOTEC.Global.Statistics
         {
             switch (arg.tag)
             {
-                case (int) Tag.UpdateStatisticsData:
-                case (int) Tag.UpdateFacebookScore:
+                case Tag.UpdateStatisticsData:
+                case Tag.UpdateFacebookScore:
                 {
                     break;
                 }

@@ -21,7 +21,7 @@ namespace NORVOTEC.Global.UI
 		{
 			// Only TapStart taps are handled: a sound plays, the screen switches to arg.To, and
 			// the tap and the screen visit are logged for analytics.
-			if (arg.tag == (int)Tag.TapStart) 
+			if (arg.tag == Tag.TapStart) 
 			{
 				Debug.Log ("ProcessingButtons : HandleSignal : Tag.TapStart  name: " + arg.Name);
 				ProcessingSignals.Send(new SignalSoundFX(Tag.Sound, name: Sound.API.ButtonTap));
