@@ -200,7 +200,7 @@ public class Deck : MonoBehaviour
 
         _waste.Add(_boardCode[i]);
         _combo++;
-        if (_combo == 1) ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "ComboStart" });
+        if (_combo == 1) ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "ComboStart" });
         if (_combo > _comboBest) _comboBest = _combo;
         _score += ScoreForEachCard * _combo;
         RemoveCard(i);
@@ -340,7 +340,7 @@ public class Deck : MonoBehaviour
     {
         if (_combo == 0) return;
 
-        ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "ComboFinish", Value = _combo });
+        ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "ComboFinish", Value = _combo });
         _combo = 0;
     }
 
@@ -387,7 +387,7 @@ public class Deck : MonoBehaviour
         chapter.Hands[level] = hand;
 
         if (!Toolbox.Contains<ProcessingPopupResult>()) Toolbox.Add<ProcessingPopupResult>();
-        ProcessingSignals.Send(new SignalUIChange { tag = 210, Name = "PopupRecordON" });
+        ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "PopupRecordON" });
     }
 
     #endregion

@@ -168,7 +168,7 @@ namespace Tests
             int score = _deck.undo_previous_score;
             _signals.Got.Clear();
             _game.Click("stock");
-            var combos = _signals.Got.Where(s => s.tag == Tag.BlurPauseOFF).ToList();
+            var combos = _signals.Got.Where(s => s.tag == Tag.StateChange).ToList();
             Assert.Single(combos);
             Assert.Equal(("ComboFinish", combo), (combos[0].Name, combos[0].Value));
             // The combo's last card scored 100 times its place in the combo.

@@ -35,7 +35,7 @@ namespace NORVOTEC
                 
                 ProcessingSignals.Send(new SignalResourceInit()
                 {
-                    tag = 209,
+                    tag = SignalResourceInit.Tag.Location,
                     Name = "Location",
                     Value = value,
                 }); 

@@ -317,26 +317,6 @@ namespace NORVOTEC
         /// handle for the same purpose.
         /// </summary>
         [TagField(categoryName = "States")]
-        public const int UIIntro = 210;
-        [TagField(categoryName = "States")]
-        public const int BlurPauseOFF = 210;
-        [TagField(categoryName = "Sounds")]
-        public const int Sound = 500;
-        [TagField(categoryName = "Sounds")]
-        public const int SoundFX = 500;
-        [TagField(categoryName = "States")]
-        public const int Level = 211;
-        [TagField(categoryName = "States")]
-        public const int InitingResource = 209;
-        [TagField(categoryName = "States")]
-        public const int InitingProcess = 207;
-        [TagField(categoryName = "States")]
-        public const int InitingChapters = 210;
-        [TagField(categoryName = "States")]
-        public const int UIServices = 222;
-        [TagField(categoryName = "States")]
-        public const int Bonus = 218;
-        [TagField(categoryName = "States")]
         public const int StateUpdate = 213;
         [TagField(categoryName = "States")]
         public const int DestroyCard = 205;

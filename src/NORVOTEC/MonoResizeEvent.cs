@@ -13,7 +13,7 @@ namespace NORVOTEC
         {
             ProcessingSignals.Send(new SignalUIChange()
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "RectTransformDimensionsChange"
             });
         }

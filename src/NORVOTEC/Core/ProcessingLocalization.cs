@@ -47,10 +47,10 @@ namespace NORVOTEC
         {
             switch (arg.tag)
             {
-                case 209:
+                case Tag.StateSetup:
                     Load();
                     break;
-                case 403:
+                case Tag.UpdateSettingsData:
                     int idx = Langs.FindIndex(l => string.Equals(l, arg.Name, StringComparison.OrdinalIgnoreCase));
                     // Only a change relabels: the current language named again does nothing.
                     if (idx < 0 || Langs[idx] == Lang) return;

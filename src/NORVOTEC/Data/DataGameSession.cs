@@ -32,7 +32,7 @@ namespace NORVOTEC.Data
             Saves.Add(slot);
             // A newly added slot always becomes the current one.
             currentSlot = (Saves.Count - 1);
-            ProcessingSignals.Send(new SignalUIChange(Tag.UIServices));
+            ProcessingSignals.Send(new SignalUIChange(Tag.StateSaveData));
         }
 
         public void Delete(int idx)
@@ -53,7 +53,7 @@ namespace NORVOTEC.Data
                 return;
             }
             if (wasCurrent) ProcessingSignals.Send(new SignalUIChange(SignalUIChange.Tag.SetPlayer, "PlayerSelect", currentSlot));
-            ProcessingSignals.Send(new SignalUIChange(Tag.UIServices));
+            ProcessingSignals.Send(new SignalUIChange(Tag.StateSaveData));
         }
     }
 

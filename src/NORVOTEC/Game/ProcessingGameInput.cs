@@ -47,7 +47,7 @@ namespace NORVOTEC.Game
                 {
                     // A release with no selected object broadcasts a null "Cells" update to clear
                     // the board selection.
-                    ProcessingSignals.Send(new SignalDataUpdate() { tag = 425, Name = "Cells" ,Value = null});
+                    ProcessingSignals.Send(new SignalDataUpdate() { tag = Tag.TapCancel, Name = "Cells" ,Value = null});
                 }
 
                 _selectedGO = null;

@@ -144,8 +144,8 @@ namespace NORVOTEC.MainUI
         {
             Debug.Log("ProcessingSettings OnBtnClose");
 
-            ProcessingSignals.Send(new SignalSoundFX() { tag = 500, Name = "ButtonTap" });
-            ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "OptionsOFF" });
+            ProcessingSignals.Send(new SignalSoundFX() { tag = SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "OptionsOFF" });
         }
 
         void AddListeners()
@@ -168,7 +168,7 @@ namespace NORVOTEC.MainUI
         {
             Debug.Log("ProcessingSettings :OnSwitchLanguage " + direction);
 
-            ProcessingSignals.Send(new SignalSoundFX() { tag = 500, Name = "ButtonTap" });
+            ProcessingSignals.Send(new SignalSoundFX() { tag = SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
 
             List<string> langList = ProcessingLocalization.Default.Langs;
             string currentLang = ProcessingLocalization.Default.Lang;
@@ -199,8 +199,8 @@ namespace NORVOTEC.MainUI
             _labelLangIcon.text = newLang;
             // Settings are stored before the localization signal, so receivers of 403 read the new
             // language.
-            ProcessingSignals.Send(new SignalDataUpdate() { tag = 404, Name = "Language" });
-            ProcessingSignals.Send(new SignalLocalizationsChange() { tag = 403, Name = newLang });
+            ProcessingSignals.Send(new SignalDataUpdate() { tag = Tag.SaveSettingsData, Name = "Language" });
+            ProcessingSignals.Send(new SignalLocalizationsChange() { tag = Tag.UpdateSettingsData, Name = newLang });
         }
 
         void ClearChilds(Transform target)
@@ -219,7 +219,7 @@ namespace NORVOTEC.MainUI
             settings.VolumeMUSIC = change.value;
             Toolbox.Get<ProcessingSounds>().MusicVolume = change.value;
 
-            ProcessingSignals.Send(new SignalDataUpdate() { tag = 404, Name = "VolumeMUSIC" });
+            ProcessingSignals.Send(new SignalDataUpdate() { tag = Tag.SaveSettingsData, Name = "VolumeMUSIC" });
         }
 
         void OnSoundValueChanged(Slider change)
@@ -228,7 +228,7 @@ namespace NORVOTEC.MainUI
             settings.VolumeFX = change.value;
             Toolbox.Get<ProcessingSounds>().SoundVolume = change.value;
 
-            ProcessingSignals.Send(new SignalDataUpdate() { tag = 404, Name = "VolumeFX" });
+            ProcessingSignals.Send(new SignalDataUpdate() { tag = Tag.SaveSettingsData, Name = "VolumeFX" });
         }
 
         void OnToggleFullScreen(Toggle value)
@@ -268,7 +268,7 @@ namespace NORVOTEC.MainUI
         {
             switch (arg.tag)
             {
-                case 210:
+                case Tag.StateChange:
                     {
                         // Only the popup's own names are handled; other tag 210 names go to other
                         // receivers and are ignored here.

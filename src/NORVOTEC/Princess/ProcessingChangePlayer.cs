@@ -67,12 +67,12 @@ namespace NORVOTEC.Princess
         {
             Debug.Log("ProcessingSettings OnBtnClose");
 
-            ProcessingSignals.Send(new SignalSoundFX() { tag = 500, Name = "ButtonTap" });
-            ProcessingSignals.Send(new SignalUIChange() { tag = 222 });
+            ProcessingSignals.Send(new SignalSoundFX() { tag = SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateSaveData });
             // Closing also reloads the location for the session's current stage, so a profile
             // switched here takes effect.
-            ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "ChangePlayerOFF" });
-            ProcessingSignals.Send(new SignalResourceInit() { tag = 209, Name="Location",Value= Toolbox.Get<DataGameSession>().stage });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "ChangePlayerOFF" });
+            ProcessingSignals.Send(new SignalResourceInit() { tag = SignalResourceInit.Tag.Location, Name="Location",Value= Toolbox.Get<DataGameSession>().stage });
 
             if(_isNewPlayer)
             {
@@ -80,7 +80,7 @@ namespace NORVOTEC.Princess
 
                 Toolbox.Get<DataGameSession>().Saves.isNew = true;
 
-                ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "SHOW_ANIMSTORY" });
+                ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "SHOW_ANIMSTORY" });
             }
 
         }
@@ -138,7 +138,7 @@ namespace NORVOTEC.Princess
             DataGameSession session = Toolbox.Get<DataGameSession>();
             switch (arg.tag)
             {
-                case 210:
+                case Tag.StateChange:
                     {
                         if (arg.Name == "ChangePlayerON")
                         {
@@ -151,7 +151,7 @@ namespace NORVOTEC.Princess
                         }
                     }
                     break;
-                case 401:
+                case SignalUIChange.Tag.SetPlayer:
                     {
                         if (arg.Name == "PlayerSelect")
                         {
@@ -210,8 +210,8 @@ namespace NORVOTEC.Princess
                 result = ProcessingLocalization.Default.GetLocalStringByName("guest");
             }
             OnNew(result);
-            ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "ChangePlayerOFF" });
-            ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "LobbyInterfaceON" });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "ChangePlayerOFF" });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "LobbyInterfaceON" });
         }
 
         private void OnNew(string result)
@@ -247,7 +247,7 @@ namespace NORVOTEC.Princess
             session.Saves.Add(slot);
             UpdateView();
 
-            ProcessingSignals.Send(new SignalUIChange() { tag = 210, Name = "UpdateLobby" });
+            ProcessingSignals.Send(new SignalUIChange() { tag = Tag.StateChange, Name = "UpdateLobby" });
         }
 
         protected override void OnDispose()

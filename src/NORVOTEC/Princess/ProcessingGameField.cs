@@ -90,7 +90,7 @@ namespace NORVOTEC.Princess
         
         private void OnMenu()
         {
-            ProcessingSignals.Send(new SignalSoundFX { tag = Tag.SoundFX, Name = "ButtonTap" });
+            ProcessingSignals.Send(new SignalSoundFX { tag = SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
             ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateEnd, Name = "GameFieldOFF" });
             
             if (!Toolbox.Contains<ProcessingPopupPause>())
@@ -98,7 +98,7 @@ namespace NORVOTEC.Princess
                 Toolbox.Add<ProcessingPopupPause>();
             }
             
-            ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "PopupPauseON" });
+            ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "PopupPauseON" });
         }
 
         #endregion
@@ -204,7 +204,7 @@ namespace NORVOTEC.Princess
                     }
                     break;
                 
-                case Tag.BlurPauseOFF:
+                case Tag.StateChange:
                     if (arg.Name == "CardRemoved")
                     {
                         Debug.Log($"CardRemoved");
@@ -246,7 +246,7 @@ namespace NORVOTEC.Princess
                     if (arg.Name == "EndScreenQuit")
                     {
                         ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateEnd, Name = "GameFieldOFF" });
-                        ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "LobbyInterfaceON" });
+                        ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "LobbyInterfaceON" });
                         // Quit goes back to the lobby and Continue goes on to the story; both turn
                         // the field off first.
                         return;
@@ -255,7 +255,7 @@ namespace NORVOTEC.Princess
                     if (arg.Name == "EndScreenContinue")
                     {
                         ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateEnd, Name = "GameFieldOFF" });
-                        ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "StoryShowON" });
+                        ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "StoryShowON" });
                     }
                     
                     break;
@@ -325,7 +325,7 @@ namespace NORVOTEC.Princess
                     arg.actor.UpdateData(list[i].currentScore, list[i].targetScore);
                     
                     break;
-                case Tag.Bonus:
+                case Tag.StateBoosterSelect:
                     if (arg.Name != "Bonus") return;
                     // Boosters are ignored once the game has ended or while the player cannot
                     // move.

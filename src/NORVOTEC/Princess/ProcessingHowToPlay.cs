@@ -5,7 +5,7 @@ using NORVOTEC.UIActors.Slider;
 namespace NORVOTEC.Princess
 {
     /// <summary>
-    /// Shows and hides the how-to-play pages on BlurPauseOFF signals.
+    /// Shows and hides the how-to-play pages on StateChange signals.
     /// </summary>
     public class ProcessingHowToPlay : ProcessingBase, IReceive<SignalUIChange>
     {
@@ -44,7 +44,7 @@ namespace NORVOTEC.Princess
         public void HandleSignal(SignalUIChange arg)
         {
             // Показ панели с инструкцией
-            if (arg.tag == Tag.BlurPauseOFF)
+            if (arg.tag == Tag.StateChange)
             {
                 if (arg.Name == "PopupHowToPlayON")
                 {

@@ -106,7 +106,7 @@ namespace NORVOTEC.Princess
                     // Обнуление выбранного бустера на игровом поле
                     Toolbox.Get<DataGameSession>().currentPickableItem = ItemType.none;
 
-                    ProcessingSignals.Send(new SignalUIChange { tag = Tag.BlurPauseOFF, Name = "BlurON" });
+                    ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateChange, Name = "BlurON" });
                     ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateSetup, Name = "GameFieldON" });
                     break;
                 }

@@ -37,7 +37,7 @@ namespace NORVOTEC.Princess
         /// </summary>
         public void HandleSignal(SignalUIChange arg)
         {
-            if (arg.tag != 210)
+            if (arg.tag != Tag.StateChange)
             {
                 return;
             }
@@ -76,7 +76,7 @@ namespace NORVOTEC.Princess
         {
             ProcessingSignals.Send<SignalUIChange>(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "MoreGamesOFF"
             });
         }
@@ -120,7 +120,7 @@ namespace NORVOTEC.Princess
         /// </summary>
         public void HandleSignal(SignalGlobalInit arg)
         {
-            if (arg.tag == 211)
+            if (arg.tag == SignalGlobalInit.Tag.Setup)
             {
                 this.Setup();
             }
@@ -130,7 +130,7 @@ namespace NORVOTEC.Princess
             Debug.Log("ProcessingMoreGames Setup");
             ProcessingSignals.Send<SignalInitingChange>(new SignalInitingChange
             {
-                tag = 207,
+                tag = SignalInitingChange.Tag.InitSequenceStart,
                 Next = ProcessingLocalization.Default.GetLocalStringByName("loading_stage_02")
             });
             BetterStreamingAssets.Initialize();
@@ -142,7 +142,7 @@ namespace NORVOTEC.Princess
         {
             ProcessingSignals.Send<SignalUIChange>(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "MoreGamesON"
             });
         }

@@ -33,7 +33,7 @@ namespace NORVOTEC.Princess
         {
             switch (arg.tag)
             {
-                case 211:
+                case Tag.StateStart:
                     if (arg.Name == "Paused")
                     {
                         UnityEngine.Debug.Log("Paused ON");
@@ -43,7 +43,7 @@ namespace NORVOTEC.Princess
                         _uiPopupsLayer.gameObject.SetActive(true);
                     }
                     break;
-                case 212:
+                case Tag.StateStop:
                     if (arg.Name == "Paused")
                     {
                         UnityEngine.Debug.Log("Paused OFF");

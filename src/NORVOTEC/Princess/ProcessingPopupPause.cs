@@ -66,19 +66,19 @@ namespace NORVOTEC.Princess
             Debug.Log("ProcessingPopupPause :OnResume");
             ProcessingSignals.Send(new SignalSoundFX
             {
-                tag = 500,
+                tag = SignalSoundFX.Tag.PlaySFX,
                 Name = "ButtonTap"
             });
             // The game field is turned back on before the popup closes. Closing the popup then
             // sets the state to NONE.
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 209,
+                tag = Tag.StateSetup,
                 Name = "GameFieldON"
             });
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "PopupPauseOFF"
             });
         }
@@ -88,7 +88,7 @@ namespace NORVOTEC.Princess
             Debug.Log("ProcessingPopupPause :OnOptions");
             ProcessingSignals.Send(new SignalSoundFX
             {
-                tag = 500,
+                tag = SignalSoundFX.Tag.PlaySFX,
                 Name = "ButtonTap"
             });
             // The settings screen is created lazily the first time it is needed. The Contains
@@ -99,7 +99,7 @@ namespace NORVOTEC.Princess
             }
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "OptionsON"
             });
         }
@@ -109,7 +109,7 @@ namespace NORVOTEC.Princess
             Debug.Log("ProcessingPopupPause :OnHowToPlay");
             ProcessingSignals.Send(new SignalSoundFX
             {
-                tag = 500,
+                tag = SignalSoundFX.Tag.PlaySFX,
                 Name = "ButtonTap"
             });
             // The how-to-play screen is created lazily in the same way, and only once.
@@ -119,7 +119,7 @@ namespace NORVOTEC.Princess
             }
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "PopupHowToPlayON"
             });
         }
@@ -133,33 +133,33 @@ namespace NORVOTEC.Princess
             Debug.Log("ProcessingPopupPause :OnQuitHand");
             ProcessingSignals.Send(new SignalSoundFX
             {
-                tag = 500,
+                tag = SignalSoundFX.Tag.PlaySFX,
                 Name = "ButtonTap"
             });
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "PopupPauseOFF"
             });
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 214,
+                tag = Tag.StateEnd,
                 Name = "GameFieldOFF"
             });
             ProcessingSignals.Send(new SignalLevelManager
             {
-                tag = 214
+                tag = Tag.StateEnd
             });
             ProcessingSignals.Send(new SignalUIChange
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "LobbyInterfaceON"
             });
         }
 
         public void HandleSignal(SignalUIChange arg)
         {
-            if (arg.tag != 210)
+            if (arg.tag != Tag.StateChange)
             {
                 return;
             }

@@ -121,14 +121,14 @@ namespace NORVOTEC.Princess
 
 			ProcessingSignals.Send(new SignalLevelManager()
 			{
-				tag = 211,
+				tag = Tag.StateStart,
 				Stage = stage,
 				Level = level
 			});
 
 			ProcessingSignals.Send(new SignalUIChange()
 			{
-				tag = 210,
+				tag = Tag.StateChange,
 				Name = "PopupRecordOFF"
 			});
 		}
@@ -166,13 +166,13 @@ namespace NORVOTEC.Princess
 			//----------------
 			ProcessingSignals.Send(new SignalStoryTale()
 			{
-				tag = 210,
+				tag = Tag.StateChange,
 				Name = "LevelComplete"
 			});
 
 			ProcessingSignals.Send(new SignalUIChange()
 			{
-				tag = 210,
+				tag = Tag.StateChange,
 				Name = "PopupRecordOFF"
 			});
 		}
@@ -181,7 +181,7 @@ namespace NORVOTEC.Princess
 		{
 			switch (arg.tag)
 			{
-				case 210:
+				case Tag.StateChange:
 					{
 						if (arg.Name == "PopupRecordON")
 						{
@@ -195,7 +195,7 @@ namespace NORVOTEC.Princess
 
 							ProcessingSignals.Send(new SignalUIChange()
 							{
-								tag = 214,
+								tag = Tag.StateEnd,
 								Name = "GameFieldOFF"
 							});
 
@@ -204,14 +204,14 @@ namespace NORVOTEC.Princess
 
 							ProcessingSignals.Send(new SignalLevelManager()
 							{
-								tag = 214,
+								tag = Tag.StateEnd,
 							});
 
 							//---------------------
 
 							ProcessingSignals.Send(new SignalUIChange()
 							{
-								tag = 222
+								tag = Tag.StateSaveData
 							});
 						}
 						else if (arg.Name == "PopupRecordOFF")

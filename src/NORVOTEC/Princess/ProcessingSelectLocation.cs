@@ -43,13 +43,13 @@ namespace NORVOTEC.Princess
 		{
 			ProcessingSignals.Send(new SignalUIChange()
 			{
-				tag = 210,
+				tag = Tag.StateChange,
 				Name = "SelectLocationOFF"
 			});
 
 			ProcessingSignals.Send(new SignalUIChange()
 			{
-				tag = 210,
+				tag = Tag.StateChange,
 				Name = "LobbyInterfaceON"
 			});
 
@@ -60,7 +60,7 @@ namespace NORVOTEC.Princess
 		{
 			switch (arg.tag)
 			{
-				case 210:
+				case Tag.StateChange:
 					{
 
 						if (arg.Name == "SelectLocationON")
@@ -112,7 +112,7 @@ namespace NORVOTEC.Princess
 		{
 			switch (arg.tag)
 			{
-				case 422:
+				case Tag.TapStart:
 					{
 						var dataLocations = Toolbox.Get<DataGameLocations>();
 
@@ -126,7 +126,7 @@ namespace NORVOTEC.Princess
 
 						ProcessingSignals.Send(new SignalUIChange()
 						{
-							tag = 210,
+							tag = Tag.StateChange,
 							Name = "SelectLocationOFF"
 						});
 
@@ -139,7 +139,7 @@ namespace NORVOTEC.Princess
 
 						ProcessingSignals.Send(new SignalLevelManager()
 						{
-							tag = 211,
+							tag = Tag.StateStart,
 							Stage = stage,
 							Level = level
 						});

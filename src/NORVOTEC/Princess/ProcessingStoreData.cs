@@ -34,11 +34,11 @@ namespace NORVOTEC.Princess
 		{
 			switch (arg.tag)
 			{
-				case 222:
+				case Tag.StateSaveData:
 					Debug.Log("Save");
 					SaveData();
 					break;
-				case 223:
+				case Tag.StateLoadData:
 					Debug.Log("Load");
 					LoadData();
 					break;

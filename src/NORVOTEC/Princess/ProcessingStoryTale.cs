@@ -67,7 +67,7 @@ namespace NORVOTEC.Princess
 		/// </summary>
 		public void HandleSignal(SignalUIChange arg)
 		{
-			if (arg.tag == Tag.UIIntro) {
+			if (arg.tag == Tag.StateChange) {
 				if (arg.Name == SignalName.StoryShowON) {
 					UpdateView ();
 				}
@@ -86,11 +86,11 @@ namespace NORVOTEC.Princess
 			if (show) {
 				_uiPopupsLayer.gameObject.SetActive (true);
 				_uiPopupPanel.gameObject.SetActive (true);
-                ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: "BlurOFF"));
+                ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: "BlurOFF"));
 			} else {
 				_uiPopupsLayer.gameObject.SetActive (false);
 				_uiPopupPanel.gameObject.SetActive (false);
-                ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: "BlurON"));
+                ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: "BlurON"));
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace NORVOTEC.Princess
 		public void OnSkipStory()
 		{
 			Debug.Log ("ProcessingStoryTale : SkipStory");
-			ProcessingSignals.Send(new SignalSoundFX(Tag.Sound, name: Sound.API.ButtonTap));
+			ProcessingSignals.Send(new SignalSoundFX(SignalSoundFX.Tag.PlaySFX, name: Sound.API.ButtonTap));
 			var dt_loc = Toolbox.Get<DataGameLocations>();
 			var session = Toolbox.Get<DataGameSession>();
 			int stage = session.stage;
@@ -126,11 +126,11 @@ namespace NORVOTEC.Princess
 				{
 					if (i > 0) i--;
 					session.storyLine = i;
-		            ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
+		            ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
 					if (!Toolbox.Contains<ProcessingLevelsManager>()) {
 						Toolbox.Add<ProcessingLevelsManager>(null);
 					}
-					ProcessingSignals.Send(new SignalLevelManager(Tag.Level, stage: stage, level: level));
+					ProcessingSignals.Send(new SignalLevelManager(Tag.StateStart, stage: stage, level: level));
 					return;
 				}
 				else {
@@ -147,11 +147,11 @@ namespace NORVOTEC.Princess
 			// The level manager is only started when the level index is still inside this stage's
 			// boards.
 			if (storyLine >= slCount && level < levelsCount) {
-				ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
+				ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
 				if (!Toolbox.Contains<ProcessingLevelsManager>()) {
 					Toolbox.Add<ProcessingLevelsManager>(null);
 				}
-				ProcessingSignals.Send(new SignalLevelManager(Tag.Level, stage: stage, level: level));
+				ProcessingSignals.Send(new SignalLevelManager(Tag.StateStart, stage: stage, level: level));
 			}
 		}
 
@@ -176,15 +176,15 @@ namespace NORVOTEC.Princess
 					// Pulls the index back onto the last entry so the StoryFinish handler can flag
 					// that entry without going out of range.
 					session.storyLine--;
-					ProcessingSignals.Send(new SignalStoryTale(Tag.UIIntro, SignalName.StoryFinish));
+					ProcessingSignals.Send(new SignalStoryTale(Tag.StateChange, SignalName.StoryFinish));
 					return;
 				} else if (level < levelsCount) {
-		            ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
+		            ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
 					if (!Toolbox.Contains<ProcessingLevelsManager>()) {
 						Toolbox.Add<ProcessingLevelsManager>(null);
 					}
 					//it's important to send level event AFTER  storyTale removing!
-					ProcessingSignals.Send(new SignalLevelManager(Tag.Level, stage: stage, level: level));
+					ProcessingSignals.Send(new SignalLevelManager(Tag.StateStart, stage: stage, level: level));
 					return;
 				}
 				else {
@@ -223,7 +223,7 @@ namespace NORVOTEC.Princess
 
 		void OnNextTap()
 		{
-			ProcessingSignals.Send(new SignalSoundFX(Tag.Sound, name: Sound.API.ButtonTap));
+			ProcessingSignals.Send(new SignalSoundFX(SignalSoundFX.Tag.PlaySFX, name: Sound.API.ButtonTap));
 			Debug.Log ("ProcessingStoryTale :OnNextTap");
 
 			CheckStoryState();
@@ -244,7 +244,7 @@ namespace NORVOTEC.Princess
 			int level = session.level;
 
 			if (story.sendEvent && !story.eventSended) {
-				ProcessingSignals.Send(new SignalStoryTale(Tag.UIIntro, story.eventName, value: story.eventValue));
+				ProcessingSignals.Send(new SignalStoryTale(Tag.StateChange, story.eventName, value: story.eventValue));
 				return;
 			} else {
 				//go next level
@@ -360,7 +360,7 @@ namespace NORVOTEC.Princess
 			int stage = session.stage;
 			int storyLine = session.storyLine;
 			DataLocation location = Toolbox.Get<DataGameLocations>().dataLocations[stage].location;
-			if (arg.tag == Tag.UIIntro) {
+			if (arg.tag == Tag.StateChange) {
 				if (arg.Name == SignalName.LevelComplete) {
 					Debug.Log (
 						string.Format (
@@ -384,7 +384,7 @@ namespace NORVOTEC.Princess
 					);
 					Toolbox.Get<DataGameLocations> ().isGameOver = true;
 					_btnSkip.gameObject.SetActive (false);
-					ProcessingSignals.Send (new SignalSoundFX (Tag.Sound, name: Sound.API.Win));
+					ProcessingSignals.Send (new SignalSoundFX (SignalSoundFX.Tag.PlaySFX, name: Sound.API.Win));
 					// Marks the entry as sent so that OnNextStoryLine does not send the finish
 					// event again and loop.
 					location.story_line [storyLine].eventSended = true;
@@ -411,8 +411,8 @@ namespace NORVOTEC.Princess
 			if (!Toolbox.Contains<ProcessingLevelsManager>()) {
 				Toolbox.Add<ProcessingLevelsManager>(null);
 			}
-            ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
-			ProcessingSignals.Send(new SignalLevelManager(Tag.Level, stage: stage, level: level));
+            ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
+			ProcessingSignals.Send(new SignalLevelManager(Tag.StateStart, stage: stage, level: level));
 		}
 
 		//Check current story and level state - already showed or not
@@ -447,9 +447,9 @@ namespace NORVOTEC.Princess
 				if (level < levelsCount - 1) {
 					++level;
 					session.level = level;
-					ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
-					ProcessingSignals.Send(new SignalUIChange(Tag.UIServices));
-					ProcessingSignals.Send(new SignalLevelManager(Tag.Level, stage: stage, level: level));
+					ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
+					ProcessingSignals.Send(new SignalUIChange(Tag.StateSaveData));
+					ProcessingSignals.Send(new SignalLevelManager(Tag.StateStart, stage: stage, level: level));
 					return;
 				} else {
 					int stagesCount = dt_loc.dataLocations.Count;
@@ -461,18 +461,18 @@ namespace NORVOTEC.Princess
 						session.storyLine = 0;
 						session.level = 0;
 						ProcessingSignals.Send(
-							new SignalResourceInit(Tag.InitingResource, name: "Location", value: Toolbox.Get<DataGameSession>().stage)
+							new SignalResourceInit(SignalResourceInit.Tag.Location, name: "Location", value: Toolbox.Get<DataGameSession>().stage)
 						);
-						ProcessingSignals.Send(new SignalUIChange(Tag.UIServices));
-						ProcessingSignals.Send(new SignalUIChange(Tag.UIIntro, SignalName.StoryShowON));
+						ProcessingSignals.Send(new SignalUIChange(Tag.StateSaveData));
+						ProcessingSignals.Send(new SignalUIChange(Tag.StateChange, SignalName.StoryShowON));
 						return;
 					}
 					//FINAL
 					GameObject screenStory = Toolbox.Get<DataGameLocations>().prefabLobby;
 					ClearChilds (_uiScreenPanel);
 					Object.Instantiate(screenStory, _uiScreenPanel);
-					ProcessingSignals.Send(new SignalUIChange (Tag.UIIntro, name: SignalName.StoryShowOFF));
-					ProcessingSignals.Send(new SignalUIChange(Tag.UIIntro, SignalName.LobbyInterfaceON));
+					ProcessingSignals.Send(new SignalUIChange (Tag.StateChange, name: SignalName.StoryShowOFF));
+					ProcessingSignals.Send(new SignalUIChange(Tag.StateChange, SignalName.LobbyInterfaceON));
 				}
 			}
 		}
@@ -504,21 +504,21 @@ namespace NORVOTEC.Princess
 		//INIT
 		public void HandleSignal(SignalGlobalInit arg)
 		{
-			if (arg.tag == Tag.Level) {
+			if (arg.tag == SignalGlobalInit.Tag.Setup) {
 				Setup ();
 			}
 		}
 
 		void Setup()
 		{
-			ProcessingSignals.Send(new SignalInitingChange(Tag.InitingProcess, ProcessingLocalization.Default.GetLocalStringByName("loading_stage_02")));
+			ProcessingSignals.Send(new SignalInitingChange(SignalInitingChange.Tag.InitSequenceStart, ProcessingLocalization.Default.GetLocalStringByName("loading_stage_02")));
 
         	SetupFinish();
 		}
 
 		void SetupFinish()
 		{
-            ProcessingSignals.Send (new SignalInitingReady(Tag.InitingChapters, SignalState.OK));
+            ProcessingSignals.Send (new SignalInitingReady(SignalInitingReady.Tag.StepReady, SignalState.OK));
 		}
     }
 }

@@ -70,7 +70,7 @@ namespace NORVOTEC.Processings
             var dataSettings = Toolbox.Get<DataGameSettings>();
             switch (arg.tag)
             {
-                case 403:
+                case Tag.UpdateSettingsData:
                     switch (arg.Name)
                     {
                         case "All":
@@ -97,7 +97,7 @@ namespace NORVOTEC.Processings
                             break;
                     }
                     break;
-                case 404:
+                case Tag.SaveSettingsData:
                     switch (arg.Name)
                     {
                         case "All": // Update All...
@@ -125,7 +125,7 @@ namespace NORVOTEC.Processings
                             break;
                     }
                     break;
-                case 405:
+                case Tag.ResetSettingsData:
                     switch (arg.Name)
                     {
                         case "All": // Update All...
@@ -143,7 +143,7 @@ namespace NORVOTEC.Processings
         {
             switch (arg.tag)
             {
-                case 211:
+                case SignalGlobalInit.Tag.Setup:
                 {
                     Setup();
                     break;
@@ -160,14 +160,14 @@ namespace NORVOTEC.Processings
             Debug.Log($"ProcessingDataSettings Setup");
             ProcessingSignals.Send(new SignalInitingChange
             {
-                tag = 207,
+                tag = SignalInitingChange.Tag.InitSequenceStart,
                 Next = ProcessingLocalization.Default.GetLocalStringByName("loading_stage_02")
             });
 
             UpdateData();
             ProcessingSignals.Send(new SignalLocalizationsChange
             {
-                tag = 403,
+                tag = Tag.UpdateSettingsData,
                 Name = Toolbox.Get<DataGameSettings>().Language.ToLower()
             });
 
@@ -181,7 +181,7 @@ namespace NORVOTEC.Processings
         {
             ProcessingSignals.Send(new SignalInitingReady
             {
-                tag = 210,
+                tag = SignalInitingReady.Tag.StepReady,
                 state = SignalState.OK
             });
         }

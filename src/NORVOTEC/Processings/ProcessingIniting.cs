@@ -52,11 +52,11 @@ namespace NORVOTEC.Processings
             // with "Finish".
             if(_count <= _countTarget)
             {
-                ProcessingSignals.SendFirstAndRemove(new SignalGlobalInit{tag = 211});
+                ProcessingSignals.SendFirstAndRemove(new SignalGlobalInit{tag = SignalGlobalInit.Tag.Setup});
                 return;
             }
             
-            ProcessingSignals.Send(new SignalInitingChange {tag = 204, Next = "Finish", progress = 1f});
+            ProcessingSignals.Send(new SignalInitingChange {tag = SignalInitingChange.Tag.InitAdvance, Next = "Finish", progress = 1f});
         }
         protected override void OnDispose()
         {
@@ -65,16 +65,16 @@ namespace NORVOTEC.Processings
         {
             switch (arg.tag)
             {
-                case 209:
+                case Tag.StateSetup:
                     Start();
                     break;
-                    case 210:
+                    case SignalInitingReady.Tag.StepReady:
                     if(arg.state == SignalState.OK)
                     {
                         // For example with 4 steps, after the second reports progress is 2/4 =
                         // 0.5.
                         var progress = (float) _count / _countTarget;
-                        ProcessingSignals.Send(new SignalInitingChange {tag = 204, progress = progress});
+                        ProcessingSignals.Send(new SignalInitingChange {tag = SignalInitingChange.Tag.InitAdvance, progress = progress});
                         NextStep();
                     }
                     break;

@@ -72,7 +72,7 @@ namespace NORVOTEC.Processings
         {
             switch (arg.tag)
             {
-                case SignalGlobalInit.Tag.SoundReady:
+                case SignalGlobalInit.Tag.Setup:
                     Setup();
                     break;
             }
@@ -142,7 +142,7 @@ namespace NORVOTEC.Processings
 
         private void SetupFinish()
         {
-            ProcessingSignals.Send(new SignalInitingReady() { tag = SignalInitingReady.Tag.SoundReady, state = SignalState.OK });
+            ProcessingSignals.Send(new SignalInitingReady() { tag = SignalInitingReady.Tag.StepReady, state = SignalState.OK });
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace NORVOTEC.Signals
     {
         public static class Tag
         {
-            public const int SoundReady = 211;
+            public const int Setup = 211;
         }
 
         public int tag;
@@ -115,7 +115,7 @@ namespace NORVOTEC.Signals
     {
         public static class Tag
         {
-            public const int SoundReady = 210;
+            public const int StepReady = 210;
         }
 
         public SignalInitingReady(int tag, SignalState state = SignalState.OK)

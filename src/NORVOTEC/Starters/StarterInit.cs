@@ -17,7 +17,7 @@ namespace NORVOTEC.Starters
 
 			ProcessingSignals.Send(new SignalLocalizationsChange
 			{
-				tag = 209
+				tag = Tag.StateSetup
 			});
 
 			LoadINI();
@@ -35,7 +35,7 @@ namespace NORVOTEC.Starters
 			Toolbox.Add<Processings.ProcessingIniting>();
 			Toolbox.Get<ProcessingSceneLoad>().sceneClosing = CloseScene;
 
-			ProcessingSignals.Send(new Signals.SignalInitingReady{tag = 209});
+			ProcessingSignals.Send(new Signals.SignalInitingReady{tag = Tag.StateSetup});
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ namespace NORVOTEC.Starters
 			Toolbox.Add<Processings.ProcessingResize>();
 			Toolbox.Add<ProcessingPaused>();
 			Toolbox.Add<ProcessingStoreData>();
-			ProcessingSignals.Send(new Signals.SignalUIChange {tag = 223});
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = Tag.StateLoadData});
 			Toolbox.Add<ProcessingSettings>();
 			Toolbox.Add<ProcessingTooltips>();
 			Toolbox.Add<ProcessingPopupAsk>();
@@ -44,7 +44,7 @@ namespace NORVOTEC.Starters
 		/// </summary>
 		private void OnRectTransformDimensionsChange()
 		{
-			ProcessingSignals.Send(new Signals.SignalUIChange {tag = 210, Name = "RectTransformDimensionsChange"});
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = Tag.StateChange, Name = "RectTransformDimensionsChange"});
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace NORVOTEC.Starters
 		/// </summary>
 		private void OnApplicationPause(bool paused)
 		{
-			ProcessingSignals.Send(new Signals.SignalUIChange {tag = paused ? 211 : 212, Name = "Paused"});
+			ProcessingSignals.Send(new Signals.SignalUIChange {tag = paused ? Tag.StateStart : Tag.StateStop, Name = "Paused"});
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace Processings.UI
 
         public void OnYes()
         {
-            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = 500, Name = "ButtonTap" });
+            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = NORVOTEC.Signals.SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
 
             if (_callback!=null)
             {
@@ -116,7 +116,7 @@ namespace Processings.UI
 
         public void OnNo()
         {
-            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = 500, Name = "ButtonTap" });
+            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = NORVOTEC.Signals.SignalSoundFX.Tag.PlaySFX, Name = "ButtonTap" });
 
             if (_callback!=null)
             {

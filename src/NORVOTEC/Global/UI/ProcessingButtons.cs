@@ -24,10 +24,10 @@ namespace NORVOTEC.Global.UI
 			if (arg.tag == Tag.TapStart) 
 			{
 				Debug.Log ("ProcessingButtons : HandleSignal : Tag.TapStart  name: " + arg.Name);
-				ProcessingSignals.Send(new SignalSoundFX(Tag.Sound, name: Sound.API.ButtonTap));
-				ProcessingSignals.Send(new SignalUIChange(Tag.UIIntro, name: arg.To));
-				ProcessingSignals.Send(new SignalAnaliticsData(Tag.UIIntro, name: "TapButton"));
-				ProcessingSignals.Send(new SignalAnaliticsData(Tag.UIIntro, name: "ScreenVisit",from: arg.From, to: arg.To));
+				ProcessingSignals.Send(new SignalSoundFX(SignalSoundFX.Tag.PlaySFX, name: Sound.API.ButtonTap));
+				ProcessingSignals.Send(new SignalUIChange(Tag.StateChange, name: arg.To));
+				ProcessingSignals.Send(new SignalAnaliticsData(Tag.StateChange, name: "TapButton"));
+				ProcessingSignals.Send(new SignalAnaliticsData(Tag.StateChange, name: "ScreenVisit",from: arg.From, to: arg.To));
 			}
 		}
 	}

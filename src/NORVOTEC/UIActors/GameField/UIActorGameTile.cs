@@ -103,7 +103,7 @@ namespace NORVOTEC.UIActors.GameField
 			Debug.Log($"UIActorGameTile Next");
 			if (dataGameTile.gameCode >= 7)
 			{
-				ProcessingSignals.Send(new SignalAnimationUpadate{tag = 250,
+				ProcessingSignals.Send(new SignalAnimationUpadate{tag = Tag.AnimationComplete,
 					Name="TileSelect", Value = this});
 				return;
 			}
@@ -122,7 +122,7 @@ namespace NORVOTEC.UIActors.GameField
 		{
 			Debug.Log($"UIActorGameTile OnCompleteAnimNext");
 			UpdateData();
-			ProcessingSignals.Send(new SignalAnimationUpadate{tag = 250,
+			ProcessingSignals.Send(new SignalAnimationUpadate{tag = Tag.AnimationComplete,
 				Name="TileSelect", Value = this});
 		}
 

@@ -30,7 +30,7 @@ namespace NORVOTEC.UIActors.Slider
         {
             ProcessingSignals.Send(new SignalUIChange()
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = "PopupHowToPlayOFF",
             });
         }

@@ -34,7 +34,7 @@ namespace NORVOTEC.UIActors.Solitaire
             
             ProcessingSignals.Send(new SignalBonusActivate()
             {
-                tag = 209,
+                tag = Tag.StateSetup,
                 Name = "BoosterUpdate",
                 actor = this
             });
@@ -125,7 +125,7 @@ namespace NORVOTEC.UIActors.Solitaire
             
             ProcessingSignals.Send(new SignalBonusActivate()
             {
-                tag = 218,
+                tag = Tag.StateBoosterSelect,
                 Name = "Bonus",
                 actor = this
             });

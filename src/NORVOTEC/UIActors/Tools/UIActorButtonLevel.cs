@@ -42,7 +42,7 @@ namespace NORVOTEC.UIActors.Tools
         {
             ProcessingSignals.Send(new SignalLevelSelect()
             {
-                tag = 422,
+                tag = Tag.TapStart,
                 Name = dataButton.buttonName,
                 Stage = dataButton.stage,
                 Level = dataButton.level,
@@ -50,7 +50,7 @@ namespace NORVOTEC.UIActors.Tools
             
             ProcessingSignals.Send(new SignalUIChange()
             {
-                tag = 210,
+                tag = Tag.StateChange,
                 Name = dataButton.eventName,
             });
         }

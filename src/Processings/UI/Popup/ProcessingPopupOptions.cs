@@ -102,7 +102,7 @@ namespace Processings.UI.Popup
 
             // Closing goes through the tag-300 signal that HandleSignal routes to Hide, so other
             // receivers of SignalUIChange see it too.
-            ProcessingSignals.Send(new SignalUIChange { tag = 300, Name = "PopupOptionsClose" });
+            ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateButtonTap, Name = "PopupOptionsClose" });
         }
 
         private void OnRecreate()
@@ -111,8 +111,8 @@ namespace Processings.UI.Popup
 
             // Close is sent before NewGame, so the request to hide the panel and restore input
             // comes first.
-            ProcessingSignals.Send(new SignalUIChange { tag = 300, Name = "PopupOptionsClose" });
-            ProcessingSignals.Send(new SignalUIChange { tag = 300, Name = "NewGame" });
+            ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateButtonTap, Name = "PopupOptionsClose" });
+            ProcessingSignals.Send(new SignalUIChange { tag = Tag.StateButtonTap, Name = "NewGame" });
         }
 
         private void Hide()
@@ -137,7 +137,7 @@ namespace Processings.UI.Popup
         {
             switch (arg.tag)
             {
-                case 209:
+                case Tag.StateSetup:
                     {
                         if (arg.Name == "PopupOptionsSetup")
                         {
@@ -146,7 +146,7 @@ namespace Processings.UI.Popup
                     }
                     break;
 
-                case 300:
+                case Tag.StateButtonTap:
                     {
                         if (arg.Name == "PopupOptionsShow")
                         {

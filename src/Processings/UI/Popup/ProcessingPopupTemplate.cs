@@ -77,7 +77,7 @@ namespace Processings.UI.Popup
         {
             switch (arg.tag)
             {
-                case 209:
+                case Tag.StateSetup:
                     {
                         if (arg.Name == "PopupSetup")
                         {
@@ -86,7 +86,7 @@ namespace Processings.UI.Popup
                     }
                     break;
 
-                case 300:
+                case Tag.StateButtonTap:
                     {
                         if (arg.Name == "PopupShow")
                         {
