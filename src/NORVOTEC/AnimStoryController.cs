@@ -26,7 +26,7 @@ namespace NORVOTEC
             if (_time < length) return;
 
             _time = -1f;
-            ProcessingSignals.Send(new SignalUIChange(210, "HIDE_ANIMSTORY"));
+            ProcessingSignals.Send(new SignalUIChange(Tag.StateChange, "HIDE_ANIMSTORY"));
         }
     }
 }

@@ -21,8 +21,8 @@ namespace NORVOTEC.Princess
         private void Awake()
         {
             GetComponent<Button>().onClick.AddListener(() => ProcessingSignals.Send(
-                new SignalUIChange(401, IsNew ? "PlayerNew" : "PlayerSelect", slotIDX)));
-            delete.onClick.AddListener(() => ProcessingSignals.Send(new SignalUIChange(401, "PlayerDelete", slotIDX)));
+                new SignalUIChange(SignalUIChange.Tag.SetPlayer, IsNew ? "PlayerNew" : "PlayerSelect", slotIDX)));
+            delete.onClick.AddListener(() => ProcessingSignals.Send(new SignalUIChange(SignalUIChange.Tag.SetPlayer, "PlayerDelete", slotIDX)));
         }
 
         public void UpdateView()
