@@ -94,13 +94,13 @@ namespace NORVOTEC.Princess
             for (int i = 0; i < 9 && i < dataGameSession.gameDefinitions.Length; i++)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate(dataGameSession.buttonPrefab, this._content);
-                Image component = gameObject.GetComponent<Image>();
+                Image image = gameObject.GetComponent<Image>();
                 Texture2D loadedTexture = dataGameSession.gameDefinitions[i].loadedTexture;
                 // The sprite covers the whole texture with its pivot at the bottom-left corner.
-                component.sprite = Sprite.Create(loadedTexture, new Rect(0f, 0f, loadedTexture.width, loadedTexture.height), Vector2.zero);
-                ButtonGameLink component2 = gameObject.GetComponent<ButtonGameLink>();
-                component2.Link = dataGameSession.gameDefinitions[i].link;
-                gameObject.GetComponent<Button>().onClick.AddListener(component2.OpenLink);
+                image.sprite = Sprite.Create(loadedTexture, new Rect(0f, 0f, loadedTexture.width, loadedTexture.height), Vector2.zero);
+                ButtonGameLink gameLink = gameObject.GetComponent<ButtonGameLink>();
+                gameLink.Link = dataGameSession.gameDefinitions[i].link;
+                gameObject.GetComponent<Button>().onClick.AddListener(gameLink.OpenLink);
             }
         }
         protected override void OnDispose()
@@ -152,15 +152,13 @@ namespace NORVOTEC.Princess
         /// after a second '=' is cut off. A matching line with no '=' cannot match a key, because
         /// the key would be the whole line.
         /// </summary>
-        public string GetConfigValue(string[] lines, string section)
+        public string GetConfigValue(string[] lines, string key)
         {
-            foreach (string text in lines)
+            foreach (string line in lines)
             {
-                char[] separator = new char[1] { '=' };
-                if (text.Split(separator)[0] == section)
+                if (line.Split('=')[0] == key)
                 {
-                    char[] separator2 = new char[1] { '=' };
-                    return text.Split(separator2)[1];
+                    return line.Split('=')[1];
                 }
             }
             return null;
@@ -182,14 +180,13 @@ namespace NORVOTEC.Princess
                 this._btnOk?.gameObject.SetActive(value: true);
                 yield break;
             }
-            string text = "/cfg/config.ini";
-            string[] configLines = BetterStreamingAssets.ReadAllLines(text);
+            string[] configLines = BetterStreamingAssets.ReadAllLines("/cfg/config.ini");
             if (configLines.Length == 0)
             {
                 this._btnOk?.gameObject.SetActive(value: true);
                 yield break;
             }
-            string section = this.GetConfigValue(configLines, "promo_lang");
+            string lang = this.GetConfigValue(configLines, "promo_lang");
             string portal = this.GetConfigValue(configLines, "promo_portal");
             string selfGameName = this.GetConfigValue(configLines, "promo_game_name");
             XmlDocument doc = new XmlDocument();
@@ -210,8 +207,8 @@ namespace NORVOTEC.Princess
             }
             // The portal and language values from the config become element names in the XPath.
             // For portal "p" and lang "en", the path is /promo/publishers/p/en/game.
-            XmlNodeList games = doc.SelectNodes(string.Format("/promo/publishers/{0}/{1}/game", portal, section));
-            DataGameSession dataGameSession = Toolbox.Get<NORVOTEC.Data.DataGameSession>();
+            XmlNodeList games = doc.SelectNodes(string.Format("/promo/publishers/{0}/{1}/game", portal, lang));
+            DataGameSession dataGameSession = Toolbox.Get<DataGameSession>();
             List<GameDefinition> definitions = new List<GameDefinition>();
             int gameCounter = 0;
             foreach (XmlNode item in games)
@@ -253,31 +250,31 @@ namespace NORVOTEC.Princess
                 yield break;
             }
             List<WWW> asyncLoadersJpeg = new List<WWW>();
-            foreach (GameDefinition item2 in definitions)
+            foreach (GameDefinition definition in definitions)
             {
                 // loadedTexture is always null at this point. The null placeholder keeps each
                 // loader at the same index as its definition.
-                if (item2.loadedTexture == null)
+                if (definition.loadedTexture == null)
                 {
-                    asyncLoadersJpeg.Add(new WWW(item2.jpegUrl));
+                    asyncLoadersJpeg.Add(new WWW(definition.jpegUrl));
                     continue;
                 }
                 asyncLoadersJpeg.Add(null);
             }
             // The downloads run in parallel and are awaited in order. A failed download still
             // completes, so the loop never stalls on it.
-            foreach (WWW item3 in asyncLoadersJpeg)
+            foreach (WWW loader in asyncLoadersJpeg)
             {
-                if (item3 != null)
+                if (loader != null)
                 {
-                    yield return item3;
+                    yield return loader;
                 }
             }
             for (int j = 0; j < definitions.Count; j++)
             {
                 // GameDefinition is treated as a value: it is changed on a copy and written back,
                 // otherwise the texture would be lost.
-                if (!(asyncLoadersJpeg[j] == null) && string.IsNullOrEmpty(asyncLoadersJpeg[j].error))
+                if (asyncLoadersJpeg[j] != null && string.IsNullOrEmpty(asyncLoadersJpeg[j].error))
                 {
                     GameDefinition loadedJpeg = definitions[j];
                     loadedJpeg.loadedTexture = asyncLoadersJpeg[j].texture;
@@ -287,25 +284,25 @@ namespace NORVOTEC.Princess
             // The PNG is tried only for entries whose JPEG failed. Entries that already have a
             // texture get a null slot.
             List<WWW> asyncLoadersPng = new List<WWW>();
-            foreach (GameDefinition item4 in definitions)
+            foreach (GameDefinition definition in definitions)
             {
-                if (item4.loadedTexture == null)
+                if (definition.loadedTexture == null)
                 {
-                    asyncLoadersPng.Add(new WWW(item4.pngUrl));
+                    asyncLoadersPng.Add(new WWW(definition.pngUrl));
                     continue;
                 }
                 asyncLoadersPng.Add(null);
             }
-            foreach (WWW item5 in asyncLoadersPng)
+            foreach (WWW loader in asyncLoadersPng)
             {
-                if (item5 != null)
+                if (loader != null)
                 {
-                    yield return item5;
+                    yield return loader;
                 }
             }
             for (int k = 0; k < definitions.Count; k++)
             {
-                if (!(asyncLoadersPng[k] == null) && string.IsNullOrEmpty(asyncLoadersPng[k].error))
+                if (asyncLoadersPng[k] != null && string.IsNullOrEmpty(asyncLoadersPng[k].error))
                 {
                     GameDefinition loadedPng = definitions[k];
                     loadedPng.loadedTexture = asyncLoadersPng[k].texture;
@@ -318,18 +315,15 @@ namespace NORVOTEC.Princess
             {
                 if (definitions[l].loadedTexture != null)
                 {
-                    GameDefinition gameDefinition = definitions[l];
-                    if (!this.CheckTextureCache(gameDefinition.GetMD5Hash()))
+                    if (!this.CheckTextureCache(definitions[l].GetMD5Hash()))
                     {
-                        GameDefinition gameDefinition2 = definitions[l];
-                        this.UpdateTextureCache(gameDefinition2.GetMD5Hash(), definitions[l].loadedTexture);
+                        this.UpdateTextureCache(definitions[l].GetMD5Hash(), definitions[l].loadedTexture);
                     }
                 }
             }
             // Entries whose JPEG and PNG both failed are dropped, so the tiles can never be given
             // a null texture.
-            List<GameDefinition> list = definitions.Where((GameDefinition x) => x.loadedTexture != null).ToList();
-            dataGameSession.gameDefinitions = list.ToArray();
+            dataGameSession.gameDefinitions = definitions.Where((GameDefinition x) => x.loadedTexture != null).ToArray();
             if (dataGameSession.gameDefinitions.Length != 0)
             {
                 this.isReady = true;

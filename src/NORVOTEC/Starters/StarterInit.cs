@@ -42,13 +42,13 @@ namespace NORVOTEC.Starters
 		/// Returns the text after the first '=' of the first line whose key matches, or null; a
 		/// value holding '=' is cut at it, and a matching line with no '=' throws.
 		/// </summary>
-		public string GetConfigValue(string[] lines, string section)
+		public string GetConfigValue(string[] lines, string key)
 		{
 			foreach (string line in lines)
 			{
 				string[] parts = line.Split('=');
 
-				if (parts[0] == section)
+				if (parts[0] == key)
 				{
 					return parts[1];
 				}
@@ -62,23 +62,23 @@ namespace NORVOTEC.Starters
 		private void LoadINI()
 		{
 			BetterStreamingAssets.Initialize();
-			var bytesLN = BetterStreamingAssets.ReadAllLines("/cfg/config.ini");
+			var configLines = BetterStreamingAssets.ReadAllLines("/cfg/config.ini");
 			var dataSession = Toolbox.Get<Data.DataGameSession>();
-			if (bytesLN.Length > 0)
+			if (configLines.Length > 0)
 			{
-				var value = GetConfigValue(bytesLN, "used_language");
-				var portalLogo = GetConfigValue(bytesLN, "portal_logo");
-				var more_games = GetConfigValue(bytesLN, "more_games");
-				var console = GetConfigValue(bytesLN, "console");
+				var usedLanguage = GetConfigValue(configLines, "used_language");
+				var portalLogo = GetConfigValue(configLines, "portal_logo");
+				var more_games = GetConfigValue(configLines, "more_games");
+				var console = GetConfigValue(configLines, "console");
 				Debug.Log($"LoadINI CONFIG:");
-				Debug.Log($"used_language: {value}");
+				Debug.Log($"used_language: {usedLanguage}");
 				Debug.Log($"portal_logo: {portalLogo}");
 				Debug.Log($"more_games: {more_games}");
 				Debug.Log($"console: {console}");
 				// More than one comma-separated language, e.g. "en,fr", turns on the switcher; one
 				// language does not.
-				var tmp = (value ?? string.Empty).Split(',');
-				if (tmp.Length > 1)
+				var languages = (usedLanguage ?? string.Empty).Split(',');
+				if (languages.Length > 1)
 				{
 					dataSession.bShowLangSwitch = true;
 				}
@@ -106,15 +106,14 @@ namespace NORVOTEC.Starters
 				if (!string.IsNullOrEmpty(portalLogo))
 				{
 					dataSession.bShowPortalLogo = true;
-					var tex = BetterStreamingAssets.ReadAllBytes($"/{portalLogo}");
-					string go = "[UI]/MasterCanvas/";
-					_logoIMG = ProcessingScene.Default.Get($"{go}logo").GetComponent<Image>();
+					var imageBytes = BetterStreamingAssets.ReadAllBytes($"/{portalLogo}");
+					_logoIMG = ProcessingScene.Default.Get("[UI]/MasterCanvas/logo").GetComponent<Image>();
 					// The 2×2 size is replaced by the real image size when LoadImage succeeds.
-					var bytesTexture = new Texture2D(2, 2);
-					bytesTexture.LoadImage(tex);
-					var sprite = new Rect(0, 0, bytesTexture.width, bytesTexture.height);
+					var texture = new Texture2D(2, 2);
+					texture.LoadImage(imageBytes);
+					var rect = new Rect(0, 0, texture.width, texture.height);
 					var camera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-					_logoIMG.sprite = Sprite.Create(bytesTexture, sprite, new Vector2(0, 0), 1f);
+					_logoIMG.sprite = Sprite.Create(texture, rect, new Vector2(0, 0), 1f);
 					_logoIMG.preserveAspect = true;
 					// On screens wider than 1.6, e.g. 16:9 at 1.78, the logo box grows by the
 					// aspect on both sides.
@@ -136,19 +135,18 @@ namespace NORVOTEC.Starters
 
 		private void ShowJDlogo()
 		{
-			var tex = BetterStreamingAssets.ReadAllBytes("/SplashScreen_2.jpg");
-			string go = "[UI]/MasterCanvas/";
-			_logoIMG = ProcessingScene.Default.Get($"{go}logo").GetComponent<Image>();
-			var bytesTexture = new Texture2D(2, 2);
-			bytesTexture.LoadImage(tex);
-			var sprite = new Rect(0, 0, bytesTexture.width, bytesTexture.height);
+			var imageBytes = BetterStreamingAssets.ReadAllBytes("/SplashScreen_2.jpg");
+			_logoIMG = ProcessingScene.Default.Get("[UI]/MasterCanvas/logo").GetComponent<Image>();
+			var texture = new Texture2D(2, 2);
+			texture.LoadImage(imageBytes);
+			var rect = new Rect(0, 0, texture.width, texture.height);
 			var camera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-			_logoIMG.sprite = Sprite.Create(bytesTexture, sprite, new Vector2(0, 0), 1f);
+			_logoIMG.sprite = Sprite.Create(texture, rect, new Vector2(0, 0), 1f);
 			_logoIMG.preserveAspect = true;
 			if (camera.aspect > 1.6f)
 			{
 				var rectTransform = _logoIMG.GetComponent<RectTransform>();
-				rectTransform.sizeDelta = new Vector2(sprite.width, sprite.height);
+				rectTransform.sizeDelta = new Vector2(rect.width, rect.height);
 			}
 			_logoIMG.gameObject.SetActive(true);
 
