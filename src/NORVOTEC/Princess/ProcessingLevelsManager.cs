@@ -21,7 +21,7 @@ namespace NORVOTEC.Princess
         private Deck _uiDeck;
         private GameObject _uiPanelField;          // Игровое поле
         
-        private DataGameLocations _datadataGameLocations;
+        private DataGameLocations _dataGameLocations;
         private DataGameSession _dataSession;
         
         #endregion
@@ -31,7 +31,7 @@ namespace NORVOTEC.Princess
         {
             Debug.Log($"ProcessingLevelsManager :ProcessingLevelsManager");
             
-            _datadataGameLocations = Toolbox.Get<DataGameLocations>();
+            _dataGameLocations = Toolbox.Get<DataGameLocations>();
             _dataSession = Toolbox.Get<DataGameSession>();
             
             SetupUI();
@@ -45,7 +45,6 @@ namespace NORVOTEC.Princess
         {
             Debug.Log($"ProcessingLevelsManager :SetupUI");
             
-            var locales = ProcessingLocalization.Default.Langs;
             
             _uiPopupsLayer = ProcessingScene.Default.Get($"[UI]/MasterCanvas/ResizebleCanvas/UIE - PopupSelectLocation/");
             _uiPopupPanel = ProcessingScene.Default.Get($"[UI]/MasterCanvas/ResizebleCanvas/UIE - PopupSelectLocation/Panel_Levels_Select");
@@ -87,7 +86,7 @@ namespace NORVOTEC.Princess
                     _uiDeck = _uiPanelField.transform.Find("Deck").GetComponent<Deck>();
                     var board_empty = _uiDeck.board; 
                     // Stage and Level must be valid indices into the location and board lists.
-                    var boardTable = _datadataGameLocations.dataLocations[arg.Stage].location.boards_preferences[arg.Level];
+                    var boardTable = _dataGameLocations.dataLocations[arg.Stage].location.boards_preferences[arg.Level];
 
                     _uiDeck.deck_card_left = boardTable.deck_card_left;
                     var board_Level = Object.Instantiate(boardTable.board_prefab, board_empty.position, Quaternion.identity);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using NORVOTEC.Data;
 using NORVOTEC.MainUI;
 using NORVOTEC.Signals;
@@ -43,21 +42,20 @@ namespace NORVOTEC.Princess
         private void SetupUI()
         {
             Debug.Log("ProcessingPopupResult :SetupUI");
-            List<string> langs = ProcessingLocalization.Default.Langs;
-            string text = "[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/Popup/PanelBG/";
+            string path = "[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/Popup/PanelBG/";
             _uiPopupsLayer = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - PausePopup/");
-            _labelTitle = ProcessingScene.Default.Get(text + "Title/label").GetComponent<TextMeshProUGUI>();
-            _btnResume = ProcessingScene.Default.Get(text + "Buttons/ButtonResume").GetComponent<Button>();
-            _labelResume = ProcessingScene.Default.Get(text + "Buttons/ButtonResume/label").GetComponent<TextMeshProUGUI>();
+            _labelTitle = ProcessingScene.Default.Get(path + "Title/label").GetComponent<TextMeshProUGUI>();
+            _btnResume = ProcessingScene.Default.Get(path + "Buttons/ButtonResume").GetComponent<Button>();
+            _labelResume = ProcessingScene.Default.Get(path + "Buttons/ButtonResume/label").GetComponent<TextMeshProUGUI>();
             _btnResume.onClick.AddListener(OnResume);
-            _btnOptions = ProcessingScene.Default.Get(text + "Buttons/ButtonOptions").GetComponent<Button>();
-            _labelOptions = ProcessingScene.Default.Get(text + "Buttons/ButtonOptions/label").GetComponent<TextMeshProUGUI>();
+            _btnOptions = ProcessingScene.Default.Get(path + "Buttons/ButtonOptions").GetComponent<Button>();
+            _labelOptions = ProcessingScene.Default.Get(path + "Buttons/ButtonOptions/label").GetComponent<TextMeshProUGUI>();
             _btnOptions.onClick.AddListener(OnOptions);
-            _btnHowToPlay = ProcessingScene.Default.Get(text + "Buttons/ButtonHowToPlay").GetComponent<Button>();
-            _labelHowToPlay = ProcessingScene.Default.Get(text + "Buttons/ButtonHowToPlay/label").GetComponent<TextMeshProUGUI>();
+            _btnHowToPlay = ProcessingScene.Default.Get(path + "Buttons/ButtonHowToPlay").GetComponent<Button>();
+            _labelHowToPlay = ProcessingScene.Default.Get(path + "Buttons/ButtonHowToPlay/label").GetComponent<TextMeshProUGUI>();
             _btnHowToPlay.onClick.AddListener(OnHowToPlay);
-            _btnQuitHand = ProcessingScene.Default.Get(text + "Buttons/ButtonQuitHand").GetComponent<Button>();
-            _labelQuitHand = ProcessingScene.Default.Get(text + "Buttons/ButtonQuitHand/label").GetComponent<TextMeshProUGUI>();
+            _btnQuitHand = ProcessingScene.Default.Get(path + "Buttons/ButtonQuitHand").GetComponent<Button>();
+            _labelQuitHand = ProcessingScene.Default.Get(path + "Buttons/ButtonQuitHand/label").GetComponent<TextMeshProUGUI>();
             _btnQuitHand.onClick.AddListener(OnQuitHand);
         }
 

@@ -44,8 +44,7 @@ namespace NORVOTEC.Princess
 		{
 			Debug.Log("ProcessingPopupResult :SetupUI");
 			//----------------------------------
-			var locale = ProcessingLocalization.Default.Langs;
-			var path1 = "[UI]/MasterCanvas/ResizebleCanvas/UIE - Result/Popup/PanelBG/";
+			var path = "[UI]/MasterCanvas/ResizebleCanvas/UIE - Result/Popup/PanelBG/";
 			//---------------------------------------------------------
 
 			//---------------------------------------------------------
@@ -54,19 +53,19 @@ namespace NORVOTEC.Princess
 			_uiPopupsLayer = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - Result/");
 			_uiPopupPanel = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - Result/Popup");
 			_uiStarsAnimPanel = ProcessingScene.Default.Get("[UI]/MasterCanvas/ResizebleCanvas/UIE - Result/Popup/StarsAnim");
-			_uiButtonsPanel = ProcessingScene.Default.Get(path1 + "Buttons");
+			_uiButtonsPanel = ProcessingScene.Default.Get(path + "Buttons");
 			_uiPopupResult = _uiPopupPanel.GetComponent<UIActorPopupResult>();
 
 			//-----------------------------------------------------------
-			_uiTitle = ProcessingScene.Default.Get(path1 + "Title/label").GetComponent<TextMeshProUGUI>();
+			_uiTitle = ProcessingScene.Default.Get(path + "Title/label").GetComponent<TextMeshProUGUI>();
 
-			_btnRetry = ProcessingScene.Default.Get(path1 + "Buttons/ButtonRetry").GetComponent<Button>();
+			_btnRetry = ProcessingScene.Default.Get(path + "Buttons/ButtonRetry").GetComponent<Button>();
 			_btnRetry.onClick.AddListener(OnRetry);
-			_labelBtnRetry = ProcessingScene.Default.Get(path1 + "Buttons/ButtonRetry/label").GetComponent<TextMeshProUGUI>();
+			_labelBtnRetry = ProcessingScene.Default.Get(path + "Buttons/ButtonRetry/label").GetComponent<TextMeshProUGUI>();
 
-			_btnNext = ProcessingScene.Default.Get(path1 + "Buttons/ButtonNext").GetComponent<Button>();
+			_btnNext = ProcessingScene.Default.Get(path + "Buttons/ButtonNext").GetComponent<Button>();
 			_btnNext.onClick.AddListener(OnNext);
-			_labelBtnNext = ProcessingScene.Default.Get(path1 + "Buttons/ButtonNext/label").GetComponent<TextMeshProUGUI>();
+			_labelBtnNext = ProcessingScene.Default.Get(path + "Buttons/ButtonNext/label").GetComponent<TextMeshProUGUI>();
 
 			//-----------------------------------------------------
 			_uiButtonsPanel.gameObject.SetActive(false);
@@ -255,22 +254,21 @@ namespace NORVOTEC.Princess
 			//-------------------------------
 
 			var locale = ProcessingLocalization.Default;
-			var buff = Toolbox.Get<DataGameSession>();
 
 			//------------------
 			//get quad count in current stage
-			var maxLevelsCount = buff.listChapters[stage].Hands.Count - 1;
+			var maxLevelsCount = dataSession.listChapters[stage].Hands.Count - 1;
 			//-------------------
 			//get result stats from current dataHand
-			var dataHand = buff.listChapters[stage].Hands[level];
+			var dataHand = dataSession.listChapters[stage].Hands[level];
 			//---------------------
 			var isComplete = true;
 			var stars = dataHand.Stars;
 
 			//----Pickable Items
 
-			var temp111 = "item_" + Enum.GetName(typeof(ItemType), (int)lvl_PickableItem);
-			locale.GetLocalStringByName(temp111);
+			var itemKey = "item_" + Enum.GetName(typeof(ItemType), lvl_PickableItem);
+			locale.GetLocalStringByName(itemKey);
 
 			if (lvl_PickableItem == ItemType.none)
 			{
@@ -278,17 +276,17 @@ namespace NORVOTEC.Princess
 			}
 			else
 			{
-				dataPopupResult.valuePickableItem.text = locale.GetLocalStringByName(temp111);
+				dataPopupResult.valuePickableItem.text = locale.GetLocalStringByName(itemKey);
 			}
 
-			Debug.Log($"lP: {temp111}");
+			Debug.Log($"lP: {itemKey}");
 
 			if (lvl_PickableItem != ItemType.none && lvl_PickableItem != click_PickableItem)
 			{
 				isComplete = false;
 				stars = 0;
 			}
-			Debug.Log($"cP: {Enum.GetName(typeof(ItemType), (int)click_PickableItem)}");
+			Debug.Log($"cP: {Enum.GetName(typeof(ItemType), click_PickableItem)}");
 			//---------------------
 
 			if (stars > 0 & isComplete)
@@ -319,7 +317,7 @@ namespace NORVOTEC.Princess
 				Debug.Log($"<color=red>WARNING: </color> !!! dataHand.isWin {dataHand.isWin} !!!");
 				dataHand.isWin = false;
 			}
-			buff.listChapters[stage].Hands[level] = dataHand;
+			dataSession.listChapters[stage].Hands[level] = dataHand;
 			//-------------
 
 			dataPopupResult.titleScore.text = "Score";
@@ -354,16 +352,16 @@ namespace NORVOTEC.Princess
 					continue;
 				}
 
-				dataHand = buff.listChapters[stage].Hands[i];
+				dataHand = dataSession.listChapters[stage].Hands[i];
 
 				var isWin = dataHand.isWin;
 				var isPerfect = dataHand.isPerfect;
 				var Stars = dataHand.Stars;
 				var ComboBest = dataHand.ComboBest;
 
-				var temp = "red";
-				if (isWin) temp = "green";
-				Debug.Log($"Stage:{stage} level:{i} <color={temp}>isWin:{isWin}</color> isPerfect:{isPerfect} Stars:{Stars} ComboBest:{ComboBest}");
+				var logColor = "red";
+				if (isWin) logColor = "green";
+				Debug.Log($"Stage:{stage} level:{i} <color={logColor}>isWin:{isWin}</color> isPerfect:{isPerfect} Stars:{Stars} ComboBest:{ComboBest}");
 
 				scoreTotal += dataHand.ScoreTotal;
 
@@ -377,9 +375,9 @@ namespace NORVOTEC.Princess
 					continue;
 				}
 
-				Color temp1;
-				ColorUtility.TryParseHtmlString("#F8EFBF", out temp1);
-				resultRow.title.color = temp1;
+				Color titleColor;
+				ColorUtility.TryParseHtmlString("#F8EFBF", out titleColor);
+				resultRow.title.color = titleColor;
 
 				resultRow.perfect.gameObject.SetActive(true);
 				resultRow.stars.gameObject.SetActive(true);
@@ -429,7 +427,7 @@ namespace NORVOTEC.Princess
 
 			//---------------
 			ClearChilds(_uiStarsAnimPanel);
-			var pref = buff.resultPrefab[stars];
+			var pref = dataSession.resultPrefab[stars];
 			GameObject go = UnityEngine.Object.Instantiate(pref, _uiStarsAnimPanel);
 
 			_anim = go.GetComponent<Animator>();

@@ -28,7 +28,6 @@ namespace NORVOTEC.Princess
 		{
 			Debug.Log("ProcessingSelectLocation :SetupUI");
 			//----------------------------------
-			var locale = ProcessingLocalization.Default.Langs;
 
 			//---------------------------------------------------------
 
