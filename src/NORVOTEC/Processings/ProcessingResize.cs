@@ -30,25 +30,24 @@ namespace NORVOTEC.Processings
 
 
         /// <summary>
-        /// Names hold swapped values: the "Height" locals are widths and the "Width" locals are
-        /// heights. The constants assume a 1920x1080 reference layout.
+        /// The constants assume a 1920x1080 reference layout.
         /// </summary>
         private void RecalcCanvasHeight()
         {
-            float _bgHeight = _bgCanvasImage.GetWidth();
-            float _bgWidth = _bgCanvasImage.GetHeight();
-            float _bgHeight1 = _background.GetWidth();
-            float _bgWidth1 = _background.GetHeight();
+            float _bgWidth = _bgCanvasImage.GetWidth();
+            float _bgHeight = _bgCanvasImage.GetHeight();
+            float _backgroundWidth = _background.GetWidth();
+            float _backgroundHeight = _background.GetHeight();
             float _mainWidth = _mainCanvas.GetWidth();
             float _mainHeight = _mainCanvas.GetHeight();
             float newW, newH;
 
-            if (_bgHeight >= _bgHeight1)
+            if (_bgWidth >= _backgroundWidth)
             {
                 // Scales height by the background's share of the 1920 reference width; e.g. a
                 // 960-wide background on a 1080-high canvas gives 960 / 1920 * 1080 = 540.
-                newH = _bgHeight1 / 1920 * _mainHeight;
-                newW = _bgHeight1;
+                newH = _backgroundWidth / 1920 * _mainHeight;
+                newW = _backgroundWidth;
 
                 _bgCanvasImage.SetHeight(newH);
                 _bgCanvasImage.SetWidth(newW);
@@ -56,19 +55,19 @@ namespace NORVOTEC.Processings
             }
             else
             {
-                float hh = 1080;
+                float height = 1080;
                 // Uses the smaller of the two heights as the reference, falling back to 1080 when
                 // the location image is not taller.
-                if (_bgWidth1 < _bgWidth)
+                if (_backgroundHeight < _bgHeight)
                 {
-                    _bgCanvasImage.SetHeight(_bgWidth1);
-                    hh = _bgWidth1;
+                    _bgCanvasImage.SetHeight(_backgroundHeight);
+                    height = _backgroundHeight;
                 }
 
-                // Width keeps the 1920 reference proportion to the chosen height; e.g. hh = 1080
+                // Width keeps the 1920 reference proportion to the chosen height; e.g. height = 1080
                 // on a 1080-high canvas gives 1920.
-                newW = hh / _mainHeight * 1920;
-                newH = _bgWidth1;
+                newW = height / _mainHeight * 1920;
+                newH = _backgroundHeight;
 
                 _bgCanvasImage.SetWidth(newW);
 

@@ -32,25 +32,25 @@ namespace NORVOTEC.Processings
                     {
                         // The cache slot is indexed by session stage, while the asset name comes
                         // from the signal's Value.
-                        int _session = Toolbox.Get<DataGameSession>().stage;
-                    Debug.Log( "ProcessingResourcesLoad :Location " + _session );
+                        int stage = Toolbox.Get<DataGameSession>().stage;
+                    Debug.Log( "ProcessingResourcesLoad :Location " + stage );
 
                     // Already loaded for this stage: returns without reloading or restarting the
                     // music.
-                    if ( Toolbox.Get<DataGameLocations>().dataLocations[_session] != null  )
+                    if ( Toolbox.Get<DataGameLocations>().dataLocations[stage] != null  )
                         return;
 
                     // Path is relative to a Resources folder, as Resources.Load requires.
                     String sLocation = "Data/Solitaire/Locations/" + Toolbox.Get<DataGameLocations>().stringLocations[arg.Value];
 
-                        DataLocationSO _level = Resources.Load<DataLocationSO>(sLocation);
+                        DataLocationSO location = Resources.Load<DataLocationSO>(sLocation);
                     Debug.Log("ProcessingResourcesLoad :load " + sLocation);
 
                     // A missing asset leaves the slot empty, so a later signal will try again and
                     // no music starts.
-                    if (_level != null) { 
-                        Debug.Log(_level.name);
-                        Toolbox.Get<DataGameLocations>().dataLocations[_session] = _level;
+                    if (location != null) { 
+                        Debug.Log(location.name);
+                        Toolbox.Get<DataGameLocations>().dataLocations[stage] = location;
 
                       // Sent only after the slot is filled, because the sound handlers read the
                       // clip from it.

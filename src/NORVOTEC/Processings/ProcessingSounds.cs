@@ -271,10 +271,10 @@ namespace NORVOTEC.Processings
 
                     // Find returns the struct's default when no name matches, so the null clip
                     // check also covers unknown names.
-                    AudioSFX _music = _dataSounds.SFX.Find(item => item.Name == arg.Name);
+                    AudioSFX stopEffect = _dataSounds.SFX.Find(item => item.Name == arg.Name);
                     // Stops only if that effect is the clip now loaded, so another effect keeps
                     // playing.
-                    if (_music.sfx != null && m_SfxAudioSource.clip == _music.sfx)
+                    if (stopEffect.sfx != null && m_SfxAudioSource.clip == stopEffect.sfx)
                     {
                         m_SfxAudioSource.Stop();
                     }
@@ -282,10 +282,10 @@ namespace NORVOTEC.Processings
 
                 case SignalSoundFX.Tag.PlaySFX:
 
-                    AudioSFX _music1 = _dataSounds.SFX.Find(item => item.Name == arg.Name);
-                    if (_music1.sfx != null)
+                    AudioSFX playEffect = _dataSounds.SFX.Find(item => item.Name == arg.Name);
+                    if (playEffect.sfx != null)
                     {
-                        m_SfxAudioSource.clip = _music1.sfx;
+                        m_SfxAudioSource.clip = playEffect.sfx;
                         m_SfxAudioSource.Play();
 
                         // Value 1 makes the effect loop; any other value plays it once.
@@ -304,15 +304,14 @@ namespace NORVOTEC.Processings
 
                 case SignalSoundFX.Tag.PlayMusic:
 
-                    DataGameLocations _dataLocations = Toolbox.Get<DataGameLocations>();
-                        int _session = Toolbox.Get<DataGameSession>().stage;
+                        int musicStage = Toolbox.Get<DataGameSession>().stage;
                     // Relies on the location for the current stage already being loaded into its
                     // slot.
-                    AudioClip _music2 = _dataLocations.dataLocations[_session].location.locationMusic;
+                    AudioClip music = Toolbox.Get<DataGameLocations>().dataLocations[musicStage].location.locationMusic;
 
-                    if (_music2 != null)
+                    if (music != null)
                         {
-                            m_MusicAudioSource.clip = _music2;
+                            m_MusicAudioSource.clip = music;
                             m_MusicAudioSource.Play();
                             m_MusicAudioSource.loop = true;
                         }
@@ -330,13 +329,12 @@ namespace NORVOTEC.Processings
 
                 case SignalSoundFX.Tag.PlayAmbient:
 
-                    DataGameLocations _dataLocations2 = Toolbox.Get<DataGameLocations>();
-                        int _session2 = Toolbox.Get<DataGameSession>().stage;
-                    AudioClip _music3 = _dataLocations2.dataLocations[_session2].location.locationAmbient;
+                        int ambientStage = Toolbox.Get<DataGameSession>().stage;
+                    AudioClip ambient = Toolbox.Get<DataGameLocations>().dataLocations[ambientStage].location.locationAmbient;
 
-                    if (_music3 != null)
+                    if (ambient != null)
                     {
-                        m_AmbientAudioSource.clip = _music3;
+                        m_AmbientAudioSource.clip = ambient;
                         m_AmbientAudioSource.Play();
                         m_AmbientAudioSource.loop = true;
                     }
