@@ -95,26 +95,17 @@ namespace NORVOTEC.MainUI
             // panel.
             ClearChilds(_uiScreenPanel);
             GameObject.Instantiate(_uiScreenPanelPref, _uiScreenPanel);
-                SignalUIChange _signal = default(SignalUIChange);
-
                 // Asks resize handlers to refit after the new prefab is in place.
-                _signal.tag = SignalUIChange.Tag.RectTransformDimensionsChange;
-                ProcessingSignals.Send(_signal);
+                ProcessingSignals.Send(new SignalUIChange() { tag = SignalUIChange.Tag.RectTransformDimensionsChange });
 
                 // For a new save, the story intro is shown before the lobby interface is switched
                 // on.
                 if (Toolbox.Get<DataGameSession>().Saves.isNew)
                 {
-                    _signal = default(SignalUIChange);
-                    _signal.tag = SignalUIChange.Tag.StateChange;
-                    _signal.Name = "SHOW_ANIMSTORY";
-                    ProcessingSignals.Send(_signal);
+                    ProcessingSignals.Send(new SignalUIChange() { tag = SignalUIChange.Tag.StateChange, Name = "SHOW_ANIMSTORY" });
                 }
 
-                _signal = default(SignalUIChange);
-                _signal.tag = SignalUIChange.Tag.StateChange;
-                _signal.Name = "LobbyInterfaceON";
-                ProcessingSignals.Send(_signal);
+                ProcessingSignals.Send(new SignalUIChange() { tag = SignalUIChange.Tag.StateChange, Name = "LobbyInterfaceON" });
 
                 // The loader must exist before the Location signal is sent, or nothing would
                 // handle it.

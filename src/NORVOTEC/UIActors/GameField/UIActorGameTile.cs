@@ -79,10 +79,10 @@ namespace NORVOTEC.UIActors.GameField
 				// The animator is taken from the new icon's "block" child and kept disabled until
 				// Next plays the morph.
 				_anim = null;
-				var transform = newIcon.Find("block");
-				if (transform != null)
+				var block = newIcon.Find("block");
+				if (block != null)
 				{
-					_anim = transform.GetComponent<Animator>();
+					_anim = block.GetComponent<Animator>();
 					if (_anim != null)
 					{
 						_anim.enabled = false;

@@ -69,8 +69,7 @@ namespace NORVOTEC.UIActors.Slider
             int currPage = dataPageSlider.currentPage;
             int pages = dataPageSlider.pages.Count;
 
-            var currentPageActor = dataPageSlider.pages;
-            currentPageActor[currPage].template.gameObject.SetActive(false);
+            dataPageSlider.pages[currPage].template.gameObject.SetActive(false);
 
             if (currPage > 0)
             {
@@ -85,7 +84,7 @@ namespace NORVOTEC.UIActors.Slider
             
             UpdateView();
 
-            currentPageActor[currPage].template.gameObject.SetActive(true);
+            dataPageSlider.pages[currPage].template.gameObject.SetActive(true);
         }
 
 

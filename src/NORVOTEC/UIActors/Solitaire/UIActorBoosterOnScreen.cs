@@ -85,7 +85,7 @@ namespace NORVOTEC.UIActors.Solitaire
             }
             
             // Example: 45 of a target of 90 fills the bar halfway, at 0.5.
-            float fillValue = (float) _filledScore / dataBooster.targetScore;
+            float fillValue = _filledScore / dataBooster.targetScore;
             
             dataBooster.fillBg.fillAmount = fillValue;
             
