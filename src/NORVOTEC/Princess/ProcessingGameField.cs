@@ -448,11 +448,11 @@ namespace NORVOTEC.Princess
 
         private void ClearChilds(Transform target)
         {
-            foreach(Transform _t in target)
+            foreach(Transform child in target)
             {
                 // Destroy is deferred, so children stay in the hierarchy until the end of the
                 // frame.
-                Object.Destroy(_t.gameObject);
+                Object.Destroy(child.gameObject);
             }
         }
         
