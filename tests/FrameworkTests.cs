@@ -17,7 +17,7 @@ namespace Tests
             World.Boot();
             // The toolbox makes the framework's processings, as the starter's first use of it does.
             _ = Toolbox.Instance;
-            ProcessingSignals.Send(new SignalLocalizationsChange { tag = 209 });
+            ProcessingSignals.Send(new SignalLocalizationsChange { tag = Tag.StateSetup });
             var popup = new GameObject("popup");
             popup.SetActive(false);
             var actor = popup.AddComponent<UIActorsPopupLocalize>();
@@ -29,7 +29,7 @@ namespace Tests
             popup.SetActive(true);
             Assert.Equal("Loading", actor.dataPopup.title.text);
 
-            ProcessingSignals.Send(new SignalLocalizationsChange { tag = 403, Name = "FR" });
+            ProcessingSignals.Send(new SignalLocalizationsChange { tag = Tag.UpdateSettingsData, Name = "FR" });
 
             Assert.Equal("fr", ProcessingLocalization.Default.Lang);
             Assert.Equal("Chargement", actor.dataPopup.title.text);
@@ -48,7 +48,7 @@ namespace Tests
             Host.RunFrame(Example.Game.FrameTime);
             Host.SetMouse(false, Vector2.zero);
             Host.RunFrame(Example.Game.FrameTime);
-            Assert.Equal((425, "Cells"), (cells.Got.Single().tag, cells.Got.Single().Name));
+            Assert.Equal((Tag.TapCancel, "Cells"), (cells.Got.Single().tag, cells.Got.Single().Name));
         }
     }
 }

@@ -107,9 +107,10 @@ namespace Tests
             }
 
             // One step at a time: each names its stage, then reports 1 of 2, 2 of 2, then Finish.
-            Assert.Equal(new[] { 207, 204, 207, 204, 204 }, steps.Got.Select(s => s.tag));
-            Assert.Equal(new[] { "Settings", "Sounds" }, steps.Got.Where(s => s.tag == 207).Select(s => s.Next));
-            Assert.Equal(new[] { 0.5f, 1f, 1f }, steps.Got.Where(s => s.tag == 204).Select(s => s.progress));
+            const int start = NORVOTEC.Signals.SignalInitingChange.Tag.InitSequenceStart, advance = NORVOTEC.Signals.SignalInitingChange.Tag.InitAdvance;
+            Assert.Equal(new[] { start, advance, start, advance, advance }, steps.Got.Select(s => s.tag));
+            Assert.Equal(new[] { "Settings", "Sounds" }, steps.Got.Where(s => s.tag == start).Select(s => s.Next));
+            Assert.Equal(new[] { 0.5f, 1f, 1f }, steps.Got.Where(s => s.tag == advance).Select(s => s.progress));
             Assert.Equal("Finish", steps.Got.Last().Next);
             Assert.Contains("15%", percents);
             Assert.Equal("100%", percents.Last());
@@ -208,7 +209,7 @@ namespace Tests
             Assert.True(sfx.isPlaying);
 
             sfx.Stop();
-            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = 500, Name = "NoSuchEffect" });
+            ProcessingSignals.Send(new NORVOTEC.Signals.SignalSoundFX { tag = NORVOTEC.Signals.SignalSoundFX.Tag.PlaySFX, Name = "NoSuchEffect" });
             Assert.False(sfx.isPlaying);
         }
 
