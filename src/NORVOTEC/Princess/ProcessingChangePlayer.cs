@@ -169,13 +169,13 @@ namespace NORVOTEC.Princess
                         {
                             _storedIDX = arg.Value;
                             // Only "Yes" deletes; any other answer leaves the save intact.
-                            Toolbox.Get<ProcessingPopupAsk>().Show("delete", "really", new System.Action<string>(OnDelete));
+                            Toolbox.Get<ProcessingPopupAsk>().Show("delete", "really", OnDelete);
                         }
                         else if(arg.Name == "PlayerNew")
                         {
                             _isNewPlayer = true;
 
-                            Toolbox.Get<ProcessingPopupNewProfile>().Show(new System.Action<string>(OnNew));
+                            Toolbox.Get<ProcessingPopupNewProfile>().Show(OnNew);
                         }
                         else if(arg.Name == "PlayerFirst")
                         {
@@ -184,7 +184,7 @@ namespace NORVOTEC.Princess
                             if(session.Saves.Saves.Count==0)
                             {
                                 UpdateView();
-                                Toolbox.Get<ProcessingPopupNewProfile>().Show(new System.Action<string>(OnFirstNew));
+                                Toolbox.Get<ProcessingPopupNewProfile>().Show(OnFirstNew);
                             }
                         }
                     }
