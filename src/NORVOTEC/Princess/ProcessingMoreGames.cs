@@ -315,9 +315,10 @@ namespace NORVOTEC.Princess
             {
                 if (definitions[l].loadedTexture != null)
                 {
-                    if (!this.CheckTextureCache(definitions[l].GetMD5Hash()))
+                    string key = definitions[l].GetMD5Hash();
+                    if (!this.CheckTextureCache(key))
                     {
-                        this.UpdateTextureCache(definitions[l].GetMD5Hash(), definitions[l].loadedTexture);
+                        this.UpdateTextureCache(key, definitions[l].loadedTexture);
                     }
                 }
             }
